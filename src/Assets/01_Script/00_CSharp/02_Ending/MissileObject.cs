@@ -1,0 +1,71 @@
+using UnityEngine;
+using DG.Tweening;
+
+public class MissileObject : MonoBehaviour {
+	public Transform myTransform;
+
+    Transform myBody;
+
+    LivingEntity ShootedMob;
+    LivingEntity target;
+    Vector3 targetPosition;
+
+    float Damage;
+
+	public bool AutoRotation;
+	public float RotSpeed;
+
+    public bool isBossMissile;
+ 
+
+    void Awake()    {
+        myTransform = transform;
+        myBody = myTransform.Find("Body");
+    }
+
+    void OnSpawned()    {
+        MissileManager.Instance.AddMissileOnList(this);
+        SoundManager.Instacne.OnShootMissile();
+    }
+
+    void OnDespawned()  {
+        myTransform.DOKill();
+        MissileManager.Instance.RemoveMissileOnList(this);
+    }
+
+    public void Init(Vector2 myPos,LivingEntity StandardMob,LivingEntity TargetPos, float dmg) {
+        ShootedMob = StandardMob;
+        myTransform.position = myPos;
+
+        Damage = dmg;
+        target = TargetPos;
+
+        targetPosition = new Vector2(TargetPos.HitStandard.position.x, TargetPos.HitStandard.position.y);
+
+        if (!AutoRotation) {
+            GameManager.SetRot(myBody, TargetPos.myTransform.position);
+        }
+    }
+
+    void FixedUpdate() {
+        if (AutoRotation) {
+            myBody.Rotate(Vector3.forward * (RotSpeed * Time.fixedDeltaTime),Space.Self);
+        } else{ }
+
+        if (Vector2.Distance(myTransform.position , targetPosition) < 0.75f) {
+            Arrived();
+        } else {
+            myTransform.position = Vector3.MoveTowards(myTransform.position, targetPosition, Time.fixedDeltaTime * 12f);
+        }
+    }
+
+    public void Arrived() {
+        SoundManager.Instacne.OnArrowArrived();
+
+		if (target.isAlive) {
+			target.TakeDamage(ShootedMob , Damage,isBossMissile ? 1 :0);
+		}
+
+        GameManager.SetDespawn(myTransform);
+    }
+}

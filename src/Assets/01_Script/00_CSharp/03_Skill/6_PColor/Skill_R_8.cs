@@ -1,0 +1,59 @@
+using UnityEngine;
+using System.Collections;
+using DG.Tweening;
+
+public class Skill_R_8 : ISkill {
+    float AnimationTime = 0.35f;
+    Vector3 startPos = new Vector3(3.5f, 12.75f, 0);
+    Vector3 endPos = new Vector3(9f, 5f, 0);
+
+    void Awake() {
+        Init();
+    }
+
+    public void OnSpawned() {
+        SkillManager.Instance.AddOnList(myTransform);
+    }
+
+    public void OnDespawned() {
+        StopAllCoroutines();
+        SkillManager.Instance.RemoveOnList(myTransform);
+    }
+
+    public void DoAnimation(LivingEntity standardMob) {
+        myTransform.position = startPos;
+        standardMob.targetMob = FightManager.Instance.GetRandomBoss();
+        endPos = standardMob.targetMob.HitStandard.position;
+        GameManager.SetRot(myTransform, endPos);
+        myBody.gameObject.SetActive(true);
+        StartCoroutine("delayDo", standardMob);
+    }
+
+    IEnumerator delayDo(LivingEntity standardMob) {
+        yield return new WaitForSeconds(0.65f);
+
+        if (!FightManager.Instance.StartFight) {
+            GameManager.SetDespawn(myTransform);
+            yield break;
+        }
+
+        SoundManager.Instacne.DoSkillSound(3);
+        myTransform.DOMove(endPos, AnimationTime).SetEase(Ease.Linear).OnComplete(() => {
+            if (standardMob.isAlive) {
+                float damage = GameManager.ReturnSkillDamage(standardMob.CurrentDamage, 2.3f);
+                AttackOne(standardMob,damage);
+            }
+
+            SoundManager.Instacne.DoSkillSound(4);
+            ParticleManager.Instance.Skill_R_6_Arrived(myTransform.position);
+            myBody.gameObject.SetActive(false);
+
+            StartCoroutine("DelayDespawn",2.5f);
+        });
+    }
+
+    IEnumerator DelayDespawn(float t) {
+        yield return new WaitForSeconds(t);
+        GameManager.SetDespawn(myTransform);
+    }
+}

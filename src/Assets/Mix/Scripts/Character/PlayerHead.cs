@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class PlayerHead : MonoBehaviour {
+    public Transform myTransform;
+    float targetX = 0;
+    void Awake()
+    {
+        myTransform = transform;
+    }
+
+    void Update()
+    {
+        Vector2 tempPos = new Vector2((FightManager.Instance.StartFight ? targetX : myTransform.position.x), GameManager.GetCurrentY(myTransform, 0.3f));
+        if (Vector2.Distance(myTransform.position, tempPos) >= 0.1f)
+        {
+            float speed = (FightManager.Instance.StartFight ? 1 : 6);
+            myTransform.position = Vector2.Lerp(myTransform.position, tempPos, Time.deltaTime * speed);
+        }
+    }
+    public void SetX(float percentage)
+    {
+        float newX = 0;
+        if (percentage < 0.5f)
+        {
+            newX = 3.5f - (0.75f*(1-percentage));
+        }
+        else
+        {
+            newX = 3.5f + (2.5f * percentage);
+        }
+        targetX = newX;
+    }
+}

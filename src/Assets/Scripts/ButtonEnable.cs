@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+[System.Serializable]
+public class ButtonEnable
+{
+    public Button btn;
+    public Text CostText;
+    public Graphic IconImage;
+    public Graphic ButtonImage;
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public enum MonsterRace
+{
+    HUMAN,   
+    ANIMAL,
+    ELF,
+    FOREST,
+    DARK,
+    MACHINE,
+    BOSS
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum RewardType
+{
+    GOLD,
+    DIA,
+    POTION
+}

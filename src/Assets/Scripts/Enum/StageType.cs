@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum StageTypes
+{
+    Normal,
+    MiddleBoss,
+    Boss,
+    BigBoss,
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum UpgradeColumnType
+{
+    RED,
+    YELLOW,
+    GREEN,
+    BROWN,
+    PURPLE,
+    BLUE
+}

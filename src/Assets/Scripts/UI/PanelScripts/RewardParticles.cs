@@ -1,0 +1,12 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class RewardParticles : MonoBehaviour {
+
+    public float DespawnTime;
+    public ParticleSystem myParticle;
+
+    public void DoReward(float percentage)
+    {
+    }
+ }

@@ -1,0 +1,9 @@
+namespace Percent.Badge
+{
+    public struct BadgeData
+    {
+        internal int gameId;
+        internal string iconUrl;
+        internal string storeUrl;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Percent
+{
+    public enum Mode
+    {
+        VERTICAL,
+        HORIZONTAL,
+    }
+}

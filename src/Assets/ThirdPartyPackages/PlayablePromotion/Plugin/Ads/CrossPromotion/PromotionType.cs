@@ -1,0 +1,11 @@
+namespace Percent
+{
+    public enum PromotionType
+    {
+        IMAGE,
+        SLIDE,
+        VIDEO,
+        PLAYABLE,
+        BADGE,
+    }
+}

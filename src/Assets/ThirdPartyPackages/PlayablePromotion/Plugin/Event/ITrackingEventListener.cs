@@ -1,0 +1,7 @@
+namespace Percent.Event
+{
+	public interface ITrackingEventListener
+	{
+		void onTriggerTrackingEvent<T>(T arg);
+	}
+}
