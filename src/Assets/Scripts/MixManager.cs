@@ -40,6 +40,8 @@ public class MixManager : MonoBehaviour {
 
     public int LastestCombineIndex = 0;
 
+    public GetNewCharacterPanel NewCharacterPanel;
+
     [Header("TESTSETSETSETSETSETESSETSETETS")]
     public Dropdown TESTDROPDOWN;
 
@@ -300,6 +302,7 @@ public class MixManager : MonoBehaviour {
 
         DictionaryManager.Instance.SetNewIcon(true, index);
         ObscuredPrefs.SetBool("CHR" + index, true);
+        NewCharacterPanel.SetEnable(index);
     }
     public void OnApplicationQuit()
     {

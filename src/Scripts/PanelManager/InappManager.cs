@@ -105,8 +105,8 @@ public class InappManager : MonoBehaviour, IStoreListener
 
 
 
-    string receiptUrl = "http://203.0.113.10:8801?a=n";
-    string receiptDevUrl = "http://203.0.113.10:8801?a=idation";
+    public string receiptUrl = "http://203.0.113.10:8801?a=n";
+    public string receiptDevUrl = "http://203.0.113.10:8801?a=idation";
     string gameID = "YOUR_GAME_ID";
     string uuid = "0000";
 

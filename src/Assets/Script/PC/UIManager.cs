@@ -452,6 +452,24 @@ public class UIManager : MonoBehaviour
         btnMenu.CostText.color = locktru ? Color.white : TextDisableColor;
         btnMenu.IconImage.color = locktru ? Color.white : TextDisableColor;
     }
+    /// <summary>
+    /// 골드 버튼 0 : 골드로 1성 몬스터 소환
+    /// </summary>
+    public void PurchaseGoldGacha()
+    {
+        if (DataManager.CurrentSupplyCount >= DataManager.MaxSupplyCount)
+        {
+            SupplyDenied(Color.red);
+            return;
+        }
+        if (DataManager.GOLD < GetGoldCost(0))
+        {
+            CoinDenied();
+            return;
+        }
+        DataManager.SetCoin(false, GetGoldCost(0));
+        MixManager.Instance.SpawnByRandomGacha(Random.Range(0, MixManager.Instance.E_ClassMobs.Length));
+    }
     int GetGoldCost(int i)
     {
         int cost = 0;
