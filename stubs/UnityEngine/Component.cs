@@ -1,0 +1,66 @@
+// Stand-in for the Unity engine (UnityEngine): Component (a part of a GameObject) and Behaviour (a component that can be disabled).
+using System;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject gameObjectRef;
+
+        public GameObject gameObject => gameObjectRef;
+
+        public Transform transform => gameObjectRef?.transform;
+
+        public override string name
+        {
+            get => gameObjectRef != null ? gameObjectRef.name : base.name;
+            set
+            {
+                if (gameObjectRef != null) gameObjectRef.name = value;
+                else base.name = value;
+            }
+        }
+
+        public string tag
+        {
+            get => gameObjectRef.tag;
+            set => gameObjectRef.tag = value;
+        }
+
+        public bool CompareTag(string tag) => gameObjectRef.CompareTag(tag);
+
+        public T GetComponent<T>() => gameObjectRef.GetComponent<T>();
+        public Component GetComponent(Type type) => gameObjectRef.GetComponent(type);
+        public T[] GetComponents<T>() => gameObjectRef.GetComponents<T>();
+        public Component[] GetComponents(Type type) => gameObjectRef.GetComponents(type);
+
+        public void SendMessage(string methodName) => gameObjectRef.SendMessage(methodName);
+        public void SendMessage(string methodName, object value) => gameObjectRef.SendMessage(methodName, value);
+        public void SendMessage(string methodName, SendMessageOptions options) => gameObjectRef.SendMessage(methodName, options);
+        public void SendMessage(string methodName, object value, SendMessageOptions options) =>
+            gameObjectRef.SendMessage(methodName, value, options);
+
+        // UI components live on objects whose transform is a RectTransform.
+        internal static bool NeedsRectTransform(Type type) =>
+            typeof(UI.Graphic).IsAssignableFrom(type) || typeof(UI.Selectable).IsAssignableFrom(type);
+    }
+
+    public class Behaviour : Component
+    {
+        [SerializeField] private bool m_Enabled = true;
+
+        public bool enabled
+        {
+            get => m_Enabled;
+            set
+            {
+                if (m_Enabled == value) return;
+                m_Enabled = value;
+                // A MonoBehaviour gets OnEnable / OnDisable.
+                if (this is MonoBehaviour && gameObjectRef != null) Engine.SyncObject(gameObjectRef);
+            }
+        }
+
+        public bool isActiveAndEnabled => m_Enabled && gameObjectRef != null && gameObjectRef.activeInHierarchy;
+    }
+}

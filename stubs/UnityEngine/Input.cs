@@ -1,0 +1,53 @@
+// Stand-in for the Unity engine (UnityEngine): keyboard and mouse input fed by Engine.PressKey / Engine.MousePosition.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None = 0,
+        Backspace = 8,
+        Tab = 9,
+        Return = 13,
+        Escape = 27,
+        Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        UpArrow = 273,
+        DownArrow = 274,
+        RightArrow = 275,
+        LeftArrow = 276,
+    }
+
+    public static class Input
+    {
+        private static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> downThisFrame = new HashSet<KeyCode>();
+
+        // Stand-in: settable here (or through Engine.MousePosition) since there is no real mouse.
+        public static Vector3 mousePosition { get; set; }
+
+        // True during the one frame after Engine.PressKey(key).
+        public static bool GetKeyDown(KeyCode key) => downThisFrame.Contains(key);
+
+        // A pressed key is held for that same single frame only.
+        public static bool GetKey(KeyCode key) => downThisFrame.Contains(key);
+
+        internal static void Press(KeyCode key) => pressed.Add(key);
+
+        // Called at the start of every frame: keys pressed since the last frame go down now.
+        internal static void BeginFrame()
+        {
+            downThisFrame.Clear();
+            downThisFrame.UnionWith(pressed);
+            pressed.Clear();
+        }
+
+        internal static void Reset()
+        {
+            pressed.Clear();
+            downThisFrame.Clear();
+            mousePosition = Vector3.zero;
+        }
+    }
+}

@@ -1,0 +1,113 @@
+// Stand-in for the Unity engine (UnityEngine): 2D colliders, layers and a point-test Raycast; Rigidbody2D takes forces but nothing moves.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public struct LayerMask
+    {
+        private static readonly Dictionary<string, int> Layers = new Dictionary<string, int>
+        {
+            ["Default"] = 0,
+            ["TransparentFX"] = 1,
+            ["Ignore Raycast"] = 2,
+            ["Water"] = 4,
+            ["UI"] = 5,
+            ["DragBox"] = 11,
+        };
+
+        public int value { get; set; }
+
+        // -1 for an unknown layer name.
+        public static int NameToLayer(string layerName) => Layers.TryGetValue(layerName, out int layer) ? layer : -1;
+
+        public static implicit operator int(LayerMask mask) => mask.value;
+
+        public static implicit operator LayerMask(int intVal) => new LayerMask { value = intVal };
+    }
+
+    public class Collider2D : Behaviour
+    {
+        [SerializeField] private Vector2 m_Offset = Vector2.zero;
+
+        public Vector2 offset
+        {
+            get => m_Offset;
+            set => m_Offset = value;
+        }
+
+        internal virtual bool OverlapPoint(Vector2 point) => false;
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        [SerializeField] private Vector2 m_Size = Vector2.one;
+
+        public Vector2 size
+        {
+            get => m_Size;
+            set => m_Size = value;
+        }
+
+        // The box: transform.position + offset, ± size / 2, both scaled by lossyScale (rotation ignored).
+        internal override bool OverlapPoint(Vector2 point)
+        {
+            Vector3 scale = transform.lossyScale;
+            Vector3 center = transform.position;
+            float cx = center.x + offset.x * scale.x;
+            float cy = center.y + offset.y * scale.y;
+            float halfWidth = Mathf.Abs(size.x * scale.x) / 2f;
+            float halfHeight = Mathf.Abs(size.y * scale.y) / 2f;
+            return point.x >= cx - halfWidth && point.x <= cx + halfWidth && point.y >= cy - halfHeight && point.y <= cy + halfHeight;
+        }
+    }
+
+    public struct RaycastHit2D
+    {
+        public Collider2D collider { get; internal set; }
+        public Vector2 point { get; internal set; }
+        public Transform transform => collider != null ? collider.transform : null;
+
+        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
+    }
+
+    public static class Physics2D
+    {
+        // Point test at the origin (the game casts straight into the screen): the first enabled collider,
+        // in creation order, on an active object whose layer is in the mask and whose box holds the origin.
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
+        {
+            foreach (GameObject go in Engine.Objects)
+            {
+                if (!go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
+                foreach (Collider2D collider in go.GetComponents<Collider2D>())
+                {
+                    if (collider.enabled && collider.OverlapPoint(origin))
+                        return new RaycastHit2D { collider = collider, point = origin };
+                }
+            }
+            return default;
+        }
+
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, ~0);
+
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, Mathf.Infinity, ~0);
+    }
+
+    public enum ForceMode2D
+    {
+        Force = 0,
+        Impulse = 1,
+    }
+
+    // No physics runs here: forces are accepted and forgotten.
+    public class Rigidbody2D : Component
+    {
+        public void AddForce(Vector2 force) { }
+
+        public void AddForce(Vector2 force, ForceMode2D mode) { }
+
+        public void AddTorque(float torque) { }
+
+        public void AddTorque(float torque, ForceMode2D mode) { }
+    }
+}
