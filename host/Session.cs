@@ -29,6 +29,7 @@ public class Session
         Engine.RegisterScene("Loading", BuildLoading);
         Engine.RegisterScene("Game", GameScene.Build);
         Engine.LoadScene("Loading");
+        Engine.Step();
     }
 
     /// <summary>What a new process would start with: the game's statics that no Awake sets.</summary>

@@ -408,6 +408,7 @@ public class LivingEntity : MonoBehaviour, IDamageable
         switch (myPassiveType)
         {
             case PassiveType.C:
+            case PassiveType.D:
                 SkillTempCount = 3;
                 break;
             case PassiveType.K:
@@ -563,10 +564,11 @@ public class LivingEntity : MonoBehaviour, IDamageable
             }
             else if (myPassiveType.Equals(PassiveType.K))
             {
-                SkillTempCount--;
                 if (SkillTempCount > 0)
                 {
+                    SkillTempCount--;
                     health = startHealth * 0.5f;
+                    isAlive = true;
                     return;
                 }
             }

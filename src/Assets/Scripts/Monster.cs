@@ -246,6 +246,7 @@ public class Monster : LivingEntity
         if (Poison_Enable)
         {
             currentPoisonTime -= Time.fixedDeltaTime * 1;
+            Poison_Enable = currentPoisonTime > 0;
             if (CurrentPoisonTick > 0)
             {
                 CurrentPoisonTick -= Time.fixedDeltaTime * 1;

@@ -120,6 +120,7 @@ public class Boss : LivingEntity
         if (Poison_Enable)
         {
             currentPoisonTime -= Time.fixedDeltaTime * 1;
+            Poison_Enable = currentPoisonTime > 0;
             if (CurrentPoisonTick > 0)
                 CurrentPoisonTick -= Time.fixedDeltaTime * 1;
             else

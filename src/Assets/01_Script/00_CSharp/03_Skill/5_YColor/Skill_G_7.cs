@@ -34,7 +34,7 @@ public class Skill_G_7 : ISkill {
             yield break;
         }
 
-        standardMob.targetMob = FightManager.Instance.GetRandomMonster();
+        standardMob.targetMob = FightManager.Instance.GetRandomBoss();
 
         startPos = standardMob.ShootPos.position;
         endPos = standardMob.targetMob.HitStandard.position;
