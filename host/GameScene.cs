@@ -51,7 +51,9 @@ public static class GameScene
         mix.TESTDROPDOWN.AddOptions(Enumerable.Range(30, 30).Select(i => d.Monsters[i].Name).ToList());
         mix.TESTDROPDOWN.onValueChanged.AddListener(_ => mix.TESTVALUECHANGE());
         Btn("TestPurchase", hud, mix.TESTPURCHASE);
-        Fill(mix, hud, "MobSprites 60");
+        Sprite[] portraits = d.Monsters.Select(m => Sprite.CreateBlank(m.Name + " " + new string('*', m.Star))).ToArray(); // named blank art
+        mix.MobSprites = portraits;
+        Fill(mix, hud);
 
         FightManager fight = Make<FightManager>("FightManager", null);
         fight.playerHeadObj = Make<PlayerHead>("PlayerHead", null);
@@ -233,7 +235,10 @@ public static class GameScene
         dictionary.IconBoxes = dictionary.BoxScripts.Select(b => b.GetComponent<RectTransform>()).ToArray();
         dictionary.MobIcons = dictionary.BoxScripts.Select(b => Make<Image>("MobIcon", b.transform)).ToArray();
         dictionary.RaceNewImages = dictionary.BoxScripts.Select(b => Make<Image>("New", b.transform)).ToArray();
-        Fill(dictionary, dictionary.DictionaryPanel, "Mobs_RED 10, Mobs_YELLOW 10, Mobs_GREEN 10, Mobs_BROWN 10, Mobs_PURPLE 10, Mobs_BLUE 10");
+        Sprite[] Race(int r) => Many(10, k => portraits[r + 6 * k]);
+        (dictionary.Mobs_RED, dictionary.Mobs_YELLOW, dictionary.Mobs_GREEN, dictionary.Mobs_BROWN, dictionary.Mobs_PURPLE, dictionary.Mobs_BLUE) =
+            (Race(0), Race(1), Race(2), Race(3), Race(4), Race(5));
+        Fill(dictionary, dictionary.DictionaryPanel);
 
         CharacterInformationPanel info = Make<CharacterInformationPanel>("CharacterInformation", canvas);
         info.myPanel = Panel("InfoPanel");

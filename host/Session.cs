@@ -258,8 +258,10 @@ public class Session
             if (!go.activeInHierarchy || (root != null && !IsUnder(go.transform, root.transform))) continue;
             Text text = go.GetComponent<Text>();
             TMPro.TextMeshPro mesh = go.GetComponent<TMPro.TextMeshPro>();
+            Image image = go.GetComponent<Image>();
             if (text != null && text.enabled) Print(PathOf(go) + ": " + OneLine(text.text));
             if (mesh != null && mesh.enabled) Print(PathOf(go) + ": " + OneLine(mesh.text));
+            if (image != null && image.enabled && image.sprite != null && image.sprite.name != "") Print(PathOf(go) + ": [" + image.sprite.name + "]");
         }
     }
 
