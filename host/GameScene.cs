@@ -36,6 +36,9 @@ public static class GameScene
         uiCamera.transform.position = new Vector3(540, 960, -10);
         Make<DataManager>("DataManager", null);
         Make<TutorialManager>("TutorialManager", null);
+        // Start in this order too: the totems' and upgrades' race bonuses are set before MixManager loads the saved monsters
+        TotemManager totems = Make<TotemManager>("TotemManager", null);
+        UpgradeManager upgrades = Make<UpgradeManager>("UpgradeManager", null);
         Fill(Make<SoundManager>("SoundManager", null), null, "SkillClips 16");
         Transform canvas = Obj("Canvas", null).AddComponent<RectTransform>();
         Transform hud = Obj("HUD", canvas).transform, on = Obj("PanelsOn", canvas).transform, off = Obj("PanelsOff", canvas, false).transform;
@@ -119,7 +122,6 @@ public static class GameScene
 
         ButtonEnable[] gold = new ButtonEnable[7], dia = new ButtonEnable[23];
         Transform totemBox = Obj("TotemBox", canvas).transform;
-        TotemManager totems = Make<TotemManager>("TotemManager", null);
         totems.goldTotem = Make<GoldTotem>("GoldTotem", totemBox);
         totems.diaTotem = Make<DiaTotem>("DiaTotem", totemBox);
         Fill(totems.goldTotem, totems.goldTotem.transform, "RewardTexts 3, RewardTextsCoinImages 3");
@@ -140,7 +142,6 @@ public static class GameScene
         totems.RACE_HP_Column = Many(6, i => Column("RaceHpColumn" + i, (myTotemColumnType)(4 + 2 * i), "RaceHpTotem" + i, () => totems.OnPurchaseRaceHp(i), 9 + i));
         Fill(totems, totemBox);
 
-        UpgradeManager upgrades = Make<UpgradeManager>("UpgradeManager", null);
         UpgradeColumn[] upgradeColumns = Many(6, i =>
         {
             UpgradeColumn c = Make<UpgradeColumn>("RaceUpgradeColumn" + i, mixPanel.transform);

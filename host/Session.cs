@@ -42,6 +42,8 @@ public class Session
         CheckSkillsDelay.SpdIsEnable = false;
         Array.Clear(Enums.RACE_HPBONUS);
         Array.Clear(Enums.RACE_DAMAGEBONUS);
+        Array.Clear(Enums.RACE_UPGRADE_HPBONUS);
+        Array.Clear(Enums.RACE_UPGRADE_DAMAGEBONUS);
         foreach (string name in new[] { "m_StoreController", "m_StoreExtensionProvider" })
         {
             typeof(InappManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
