@@ -223,7 +223,7 @@ public static class GameScene
 
         DictionaryManager dictionary = Make<DictionaryManager>("DictionaryManager", canvas);
         Button dictionaryButton = Btn("DictionaryButton", hud, dictionary.SetEnable);
-        dictionary.NewIcon = Make<Image>("NewIcon", dictionaryButton.transform);
+        dictionary.NewIcon = Make<Image>("NewIcon", dictionaryButton.transform, false);
         dictionary.DictionaryPanel = Obj("DictionaryPanel", dictionary.transform).transform;
         dictionary.CloseButton = Btn("DictionaryClose", dictionary.DictionaryPanel, dictionary.SetDisable);
         Button[] tabs = Many(6, i => Btn("DictionaryTab" + i, dictionary.DictionaryPanel, () => dictionary.OnToggleChange(i)));

@@ -620,9 +620,9 @@ public class LivingEntity : MonoBehaviour, IDamageable
 
         health += hp;
             
-        if (health > startHealth)
+        if (health > TempMaxHealth)
         {
-            health = startHealth;
+            health = TempMaxHealth;
          }
 
         if (isBoss)
@@ -662,12 +662,14 @@ public class LivingEntity : MonoBehaviour, IDamageable
     public virtual void GetBuffSpd(float t)
     {
         currentBuffSpdTime = t;
+        BuffSpd_Enable = true;
     }
     
 
     public virtual void GetBuffAtk(float t)
     {
         currentBuffAtkTime = t;
+        BuffAtk_Enable = true;
     }
 
     public virtual void GetNolimit(float t)
