@@ -3,7 +3,7 @@ namespace DG.Tweening
 {
     public static class DOTween
     {
-        // Tweens a float reached through getter/setter. The tween has no target unless SetTarget is used.
+        // Tweens a float reached through getter/setter. The tween has no target.
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
             return new ValueTween<float>(null, getter, setter, endValue, duration, Lerps.Lerp, Lerps.Distance);

@@ -44,11 +44,6 @@ namespace DG.Tweening
             return Vector3Tween(target, () => target.localScale, v => target.localScale = v, endValue, duration, false);
         }
 
-        public static Tweener DOScale(this Transform target, float endValue, float duration)
-        {
-            return DOScale(target, new Vector3(endValue, endValue, endValue), duration);
-        }
-
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             return new RotateTween(target, endValue, duration, mode);
@@ -122,7 +117,7 @@ namespace DG.Tweening
 
         // ---- Kill ----
 
-        // Kills the tweens made from this component (or given it by SetTarget); returns how many.
+        // Kills the tweens made from this component; returns how many.
         public static int DOKill(this Component target, bool complete = false)
         {
             return TweenRunner.KillByTarget(target, complete);

@@ -5,7 +5,7 @@ namespace DG.Tweening
 {
     public abstract class Tween
     {
-        // The object the tween was made from (a Component), or what SetTarget gave; null for DOTween.To.
+        // The object the tween was made from (a Component); null for DOTween.To.
         public object target;
 
         internal float duration;

@@ -20,36 +20,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             return PlayerPrefs.GetInt(key, defaultValue);
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            PlayerPrefs.SetFloat(key, value);
-        }
-
-        public static float GetFloat(string key)
-        {
-            return PlayerPrefs.GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            return PlayerPrefs.GetFloat(key, defaultValue);
-        }
-
-        public static void SetString(string key, string value)
-        {
-            PlayerPrefs.SetString(key, value);
-        }
-
-        public static string GetString(string key)
-        {
-            return PlayerPrefs.GetString(key, string.Empty);
-        }
-
-        public static string GetString(string key, string defaultValue)
-        {
-            return PlayerPrefs.GetString(key, defaultValue);
-        }
-
         // Bools are stored as the int 1 (true) or 0 (false).
         public static void SetBool(string key, bool value)
         {
@@ -69,11 +39,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static bool HasKey(string key)
         {
             return PlayerPrefs.HasKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            PlayerPrefs.DeleteKey(key);
         }
     }
 }

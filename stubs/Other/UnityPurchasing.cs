@@ -42,7 +42,6 @@ namespace UnityEngine.Purchasing
     public interface IStoreListener
     {
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-        void OnInitializeFailed(InitializationFailureReason error);
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
         void OnPurchaseFailed(Product i, PurchaseFailureReason p);
     }
@@ -53,16 +52,12 @@ namespace UnityEngine.Purchasing
         void InitiatePurchase(Product product);
     }
 
-    public interface IStoreExtension
-    {
-    }
-
     public interface IExtensionProvider
     {
-        T GetExtension<T>() where T : IStoreExtension;
+        T GetExtension<T>();
     }
 
-    public interface IAppleExtensions : IStoreExtension
+    public interface IAppleExtensions
     {
         void RestoreTransactions(Action<bool> callback);
     }
@@ -71,11 +66,7 @@ namespace UnityEngine.Purchasing
     {
     }
 
-    public interface IStoreConfiguration
-    {
-    }
-
-    public interface IGooglePlayConfiguration : IStoreConfiguration
+    public interface IGooglePlayConfiguration
     {
         void SetPublicKey(string key);
     }
@@ -83,12 +74,10 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id { get; }
-        public ProductType type { get; }
 
-        public ProductDefinition(string id, ProductType type)
+        public ProductDefinition(string id)
         {
             this.id = id;
-            this.type = type;
         }
     }
 
@@ -182,14 +171,14 @@ namespace UnityEngine.Purchasing
         // The store-specific ids are not needed: every product is known by its own id.
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
-            products.Add(new ProductDefinition(id, type));
+            products.Add(new ProductDefinition(id));
             return this;
         }
 
         // Store settings are accepted and ignored.
-        public T Configure<T>() where T : IStoreConfiguration
+        public T Configure<T>()
         {
-            return (T)(IStoreConfiguration)configuration;
+            return (T)(object)configuration;
         }
 
         private sealed class StoreConfiguration : IGooglePlayConfiguration
@@ -265,7 +254,7 @@ namespace UnityEngine.Purchasing
         {
             private readonly AppleExtensions apple = new AppleExtensions();
 
-            public T GetExtension<T>() where T : IStoreExtension
+            public T GetExtension<T>()
             {
                 return apple is T extension ? extension : default;
             }

@@ -24,23 +24,19 @@ namespace UnityEngine
             ["skill"] = 0.6f,
         };
 
-        private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         private string state = "idle";
         private float timeInState;
 
         // Playing the state that is already on does not restart it.
-        public void Play(string stateName) => Play(stateName, -1);
-
-        public void Play(string stateName, int layer)
+        public void Play(string stateName)
         {
             if (stateName == state) return;
             state = stateName;
             timeInState = 0f;
         }
 
-        public void SetFloat(string name, float value) => floats[name] = value;
-
-        public float GetFloat(string name) => floats.TryGetValue(name, out float value) ? value : 0f;
+        // Parameters drive no transitions here: the value is not kept.
+        public void SetFloat(string name, float value) { }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(state);
 

@@ -4,6 +4,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         [SerializeField] private float m_OrthographicSize = 5f;
+        // Screen size in pixels (a portrait phone).
         [SerializeField] private int m_PixelWidth = 1080;
         [SerializeField] private int m_PixelHeight = 1920;
 
@@ -25,23 +26,7 @@ namespace UnityEngine
         // Half the view's height in world units.
         public float orthographicSize
         {
-            get => m_OrthographicSize;
             set => m_OrthographicSize = value;
-        }
-
-        public bool orthographic => true;
-
-        // Stand-in: settable screen size in pixels (default 1080 x 1920, a portrait phone).
-        public int pixelWidth
-        {
-            get => m_PixelWidth;
-            set => m_PixelWidth = value;
-        }
-
-        public int pixelHeight
-        {
-            get => m_PixelHeight;
-            set => m_PixelHeight = value;
         }
 
         public float aspect => m_PixelHeight > 0 ? (float)m_PixelWidth / m_PixelHeight : 1f;

@@ -18,12 +18,11 @@ namespace UnityEngine
         // Returned by CopyValue for a field Unity would not serialize: the copy keeps its own value.
         private static readonly object Skip = new object();
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, Object.Pose? pose)
+        internal static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null) return original.CloneAsset();
+            GameObject source = original as GameObject ?? ((Component)original).gameObject;
 
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             List<(Component from, Component to)> pairs = new List<(Component, Component)>();
@@ -35,29 +34,8 @@ namespace UnityEngine
                 copy = CopyTree(source, map, pairs);
                 copy.name = source.name + "(Clone)";
                 foreach ((Component from, Component to) in pairs) CopyFields(from, to, from.GetType(), typeof(Component), map);
-
-                Transform sourceTransform = source.transform;
-                Transform copyTransform = copy.transform;
-                if (pose.HasValue)
-                {
-                    copyTransform.SetParent(parent, false);
-                    copyTransform.position = pose.Value.position;
-                    copyTransform.rotation = pose.Value.rotation;
-                }
-                else if (parent != null)
-                {
-                    copyTransform.SetParent(parent, false);
-                    if (worldPositionStays)
-                    {
-                        copyTransform.position = sourceTransform.position;
-                        copyTransform.rotation = sourceTransform.rotation;
-                    }
-                }
-                else
-                {
-                    copyTransform.localPosition = sourceTransform.position;
-                    copyTransform.localRotation = sourceTransform.rotation;
-                }
+                copy.transform.position = position;
+                copy.transform.rotation = rotation;
             }
             finally
             {

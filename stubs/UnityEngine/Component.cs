@@ -23,22 +23,10 @@ namespace UnityEngine
 
         public string tag
         {
-            get => gameObjectRef.tag;
             set => gameObjectRef.tag = value;
         }
 
-        public bool CompareTag(string tag) => gameObjectRef.CompareTag(tag);
-
         public T GetComponent<T>() => gameObjectRef.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObjectRef.GetComponent(type);
-        public T[] GetComponents<T>() => gameObjectRef.GetComponents<T>();
-        public Component[] GetComponents(Type type) => gameObjectRef.GetComponents(type);
-
-        public void SendMessage(string methodName) => gameObjectRef.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => gameObjectRef.SendMessage(methodName, value);
-        public void SendMessage(string methodName, SendMessageOptions options) => gameObjectRef.SendMessage(methodName, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) =>
-            gameObjectRef.SendMessage(methodName, value, options);
 
         // UI components live on objects whose transform is a RectTransform.
         internal static bool NeedsRectTransform(Type type) =>
@@ -60,7 +48,5 @@ namespace UnityEngine
                 if (this is MonoBehaviour && gameObjectRef != null) Engine.SyncObject(gameObjectRef);
             }
         }
-
-        public bool isActiveAndEnabled => m_Enabled && gameObjectRef != null && gameObjectRef.activeInHierarchy;
     }
 }

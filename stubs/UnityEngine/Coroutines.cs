@@ -5,10 +5,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction { }
-
     // Waits this many seconds of scaled time (counted from the moment it is yielded, so one can be reused).
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -17,9 +15,6 @@ namespace UnityEngine
             this.seconds = seconds;
         }
     }
-
-    // Resumes at the end of the frame, after LateUpdate.
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     // A yield instruction that keeps the coroutine waiting while keepWaiting is true.
     public abstract class CustomYieldInstruction : IEnumerator
@@ -63,18 +58,15 @@ namespace UnityEngine
     }
 
     // Progress of a background operation (here: a scene load done at the end of the frame).
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         public bool isDone { get; internal set; }
-
-        public float progress => isDone ? 1f : 0f;
     }
 
-    // A running coroutine; yield it to wait until it has finished.
-    public sealed class Coroutine : YieldInstruction
+    // A running coroutine.
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool finished;
@@ -93,7 +85,7 @@ namespace UnityEngine
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
-            Coroutine co = new Coroutine { owner = owner, root = routine, methodName = methodName };
+            Coroutine co = new Coroutine { owner = owner, methodName = methodName };
             co.stack.Push(routine);
             running.Add(co);
             Advance(co); // runs at once up to its first yield, as in Unity
@@ -151,10 +143,6 @@ namespace UnityEngine
             {
                 case WaitForSeconds _:
                     return Engine.FrameCount > co.waitFrame && Time.scaledTime >= co.waitUntil - 1e-6;
-                case Coroutine other:
-                    return other.finished;
-                case AsyncOperation operation:
-                    return operation.isDone;
                 default:
                     return Engine.FrameCount > co.waitFrame; // null and anything else: the next frame
             }
@@ -165,23 +153,13 @@ namespace UnityEngine
         {
             foreach (Coroutine co in running.ToArray())
             {
-                if (co.finished || co.waitingFor is WaitForEndOfFrame) continue;
+                if (co.finished) continue;
                 if (co.owner.destroyed)
                 {
                     Finish(co);
                     continue;
                 }
                 if (IsReady(co)) Advance(co);
-            }
-            running.RemoveAll(c => c.finished);
-        }
-
-        // Called once per frame after LateUpdate.
-        internal static void TickEndOfFrame()
-        {
-            foreach (Coroutine co in running.ToArray())
-            {
-                if (!co.finished && co.waitingFor is WaitForEndOfFrame && !co.owner.destroyed) Advance(co);
             }
             running.RemoveAll(c => c.finished);
         }
@@ -193,24 +171,11 @@ namespace UnityEngine
             co.waitingFor = null;
         }
 
-        internal static void Stop(Coroutine co)
-        {
-            if (co != null) Finish(co);
-        }
-
         internal static void StopByName(MonoBehaviour owner, string methodName)
         {
             foreach (Coroutine co in running)
             {
                 if (ReferenceEquals(co.owner, owner) && co.methodName == methodName) Finish(co);
-            }
-        }
-
-        internal static void StopByRoutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in running)
-            {
-                if (ReferenceEquals(co.owner, owner) && ReferenceEquals(co.root, routine)) Finish(co);
             }
         }
 

@@ -8,13 +8,8 @@ namespace UnityEngine
         public static bool isDebugBuild => false;
 
         public static void Log(object message) => Engine.Write(Format(message));
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogWarning(object message) => Engine.Write("Warning: " + Format(message));
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Engine.Write("Error: " + Format(message));
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception exception) => Engine.Write("Exception: " + exception);
-        public static void LogException(Exception exception, Object context) => LogException(exception);
 
         private static string Format(object message) => message == null ? "Null" : message.ToString();
     }

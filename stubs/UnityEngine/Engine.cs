@@ -16,7 +16,6 @@ namespace UnityEngine
         private static readonly List<GameObject> objects = new List<GameObject>();      // creation order, prefabs included
         private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         private static readonly List<Animator> animators = new List<Animator>();
-        private static readonly List<Object> destroyQueue = new List<Object>();
         private static readonly HashSet<Object> beingDestroyed = new HashSet<Object>(ReferenceEqualityComparer.Instance);
         private static readonly List<(string name, AsyncOperation operation)> pendingLoads = new List<(string, AsyncOperation)>();
 
@@ -35,13 +34,6 @@ namespace UnityEngine
 
         // Name of the last scene loaded ("" before any).
         public static string ActiveScene { get; private set; } = "";
-
-        // What Input.mousePosition returns (screen pixels).
-        public static Vector3 MousePosition
-        {
-            get => Input.mousePosition;
-            set => Input.mousePosition = value;
-        }
 
         // Input.GetKeyDown(key) is true during the next frame only.
         public static void PressKey(KeyCode key) => Input.Press(key);
@@ -72,7 +64,6 @@ namespace UnityEngine
             objects.Clear();
             behaviours.Clear();
             animators.Clear();
-            destroyQueue.Clear();
             beingDestroyed.Clear();
             pendingLoads.Clear();
             Coroutines.Clear();
@@ -135,7 +126,7 @@ namespace UnityEngine
         // ---- Running
 
         // One frame: FixedUpdate (per 0.02 s of scaled time), Start, Update, coroutines, animators, tweens,
-        // LateUpdate, end-of-frame coroutines, then destroyed objects go and requested scenes load.
+        // LateUpdate, then requested scenes load.
         public static void Step()
         {
             if (inFrame) throw new InvalidOperationException("Engine.Step was called from inside a frame");
@@ -178,10 +169,8 @@ namespace UnityEngine
                     Debug.LogException(e);
                 }
                 Broadcast(t => t.LateUpdate);
-                Coroutines.TickEndOfFrame();
 
-                ProcessDestroyQueue();
-                inFrame = false; // the rest happens between frames: destroys are immediate
+                inFrame = false; // the rest happens between frames
                 ProcessPendingLoads();
                 Compact();
             }
@@ -327,53 +316,6 @@ namespace UnityEngine
 
         // ---- Destroying
 
-        internal static void RequestDestroy(Object obj)
-        {
-            if (inFrame)
-            {
-                if (obj is GameObject go)
-                {
-                    if (go.destroyQueued) return;
-                    go.destroyQueued = true;
-                }
-                destroyQueue.Add(obj);
-            }
-            else
-            {
-                DestroyNow(obj);
-            }
-        }
-
-        private static void ProcessDestroyQueue()
-        {
-            while (destroyQueue.Count > 0)
-            {
-                Object[] queued = destroyQueue.ToArray();
-                destroyQueue.Clear();
-                foreach (Object obj in queued) DestroyNow(obj);
-            }
-        }
-
-        private static void DestroyNow(Object obj)
-        {
-            if (obj.destroyed) return;
-            switch (obj)
-            {
-                case GameObject go:
-                    DestroyGameObject(go);
-                    break;
-                case Transform _:
-                    Debug.LogError("Destroying the Transform component is not allowed: destroy the GameObject instead");
-                    break;
-                case Component component:
-                    DestroyComponent(component);
-                    break;
-                default:
-                    obj.destroyed = true;
-                    break;
-            }
-        }
-
         // OnDisable then OnDestroy for every MonoBehaviour in the tree, then the whole tree is gone.
         private static void DestroyGameObject(GameObject root)
         {
@@ -409,25 +351,6 @@ namespace UnityEngine
             finally
             {
                 beingDestroyed.Remove(root);
-            }
-        }
-
-        private static void DestroyComponent(Component component)
-        {
-            if (!beingDestroyed.Add(component)) return;
-            try
-            {
-                if (component is MonoBehaviour mb)
-                {
-                    SendDisable(mb);
-                    if (mb.awoken) Call(mb, Messages.For(mb).OnDestroy);
-                }
-                component.destroyed = true;
-                component.gameObjectRef.components.Remove(component);
-            }
-            finally
-            {
-                beingDestroyed.Remove(component);
             }
         }
 

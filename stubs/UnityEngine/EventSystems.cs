@@ -3,11 +3,6 @@ namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler { }
 
-    public interface IPointerClickHandler : IEventSystemHandler
-    {
-        void OnPointerClick(PointerEventData eventData);
-    }
-
     public interface IBeginDragHandler : IEventSystemHandler
     {
         void OnBeginDrag(PointerEventData eventData);
@@ -29,14 +24,9 @@ namespace UnityEngine.EventSystems
         public static EventSystem current { get; set; }
     }
 
-    public class BaseEventData
+    public class PointerEventData
     {
-        public BaseEventData(EventSystem eventSystem) { }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public PointerEventData(EventSystem eventSystem) { }
 
         // Screen position in pixels.
         public Vector2 position { get; set; }

@@ -12,8 +12,6 @@ namespace UnityEngine.Events
         // The listeners in the order they were added (Instantiate re-binds them, see Cloner).
         internal readonly List<Delegate> listeners = new List<Delegate>();
 
-        public void RemoveAllListeners() => listeners.Clear();
-
         // Calls each listener; one that throws is logged and the others still run.
         protected void InvokeAll(Action<Delegate> call)
         {
@@ -36,8 +34,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) => listeners.Add(call);
 
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-
         public void Invoke() => InvokeAll(d => ((UnityAction)d)());
     }
 
@@ -45,8 +41,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
 
         public void Invoke(T0 arg0) => InvokeAll(d => ((UnityAction<T0>)d)(arg0));
     }

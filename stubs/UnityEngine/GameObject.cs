@@ -16,7 +16,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfValue = true;
         internal bool dontDestroyOnLoad;
-        internal bool destroyQueued;
         private bool isPrefab;
 
         public GameObject() : this("New Game Object") { }
@@ -44,17 +43,8 @@ namespace UnityEngine
         // A prefab and everything under it gets no messages, is not in Engine.Objects and is not found by Find.
         public static GameObject CreatePrefab(string name, params Type[] components) => new GameObject(name, true, components);
 
-        // Stand-in only: marks a root (and so all its children) as a prefab, or turns it back into a scene object.
-        public bool IsPrefab
-        {
-            get => isPrefab;
-            set
-            {
-                if (isPrefab == value) return;
-                isPrefab = value;
-                Engine.SyncTree(this);
-            }
-        }
+        // Stand-in only: true for a root made by CreatePrefab.
+        public bool IsPrefab => isPrefab;
 
         // True when this object or one of its parents is a prefab.
         internal bool IsPrefabPart
@@ -71,13 +61,9 @@ namespace UnityEngine
 
         public Transform transform => (Transform)components[0];
 
-        public GameObject gameObject => this;
-
         public string tag { get; set; } = "Untagged";
 
         public int layer { get; set; }
-
-        public bool CompareTag(string tag) => this.tag == tag;
 
         public bool activeSelf => activeSelfValue;
 
@@ -111,31 +97,12 @@ namespace UnityEngine
             return default;
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components)
-            {
-                if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> found = new List<T>();
             foreach (Component c in components)
             {
                 if (!c.destroyed && c is T t) found.Add(t);
-            }
-            return found.ToArray();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> found = new List<Component>();
-            foreach (Component c in components)
-            {
-                if (!c.destroyed && type.IsInstanceOfType(c)) found.Add(c);
             }
             return found.ToArray();
         }
@@ -216,23 +183,17 @@ namespace UnityEngine
             return null;
         }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
-        // Calls the method (public or private, taking no parameter or one that accepts value) on every MonoBehaviour here.
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        // Calls the method (public or private, taking no parameter or one that accepts null) on every MonoBehaviour here.
+        public void SendMessage(string methodName, SendMessageOptions options)
         {
             bool received = false;
             foreach (Component c in components.ToArray())
             {
                 if (c.destroyed || !(c is MonoBehaviour mb)) continue;
-                MethodInfo method = Messages.FindMethod(c.GetType(), methodName, value);
+                MethodInfo method = Messages.FindMethod(c.GetType(), methodName, null);
                 if (method == null) continue;
                 received = true;
-                object[] args = method.GetParameters().Length == 0 ? null : new[] { value };
+                object[] args = method.GetParameters().Length == 0 ? null : new object[] { null };
                 Engine.Invoke(mb, method, args);
             }
             if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): keyboard and mouse input fed by Engine.PressKey / Engine.MousePosition.
+// Stand-in for the Unity engine (UnityEngine): keyboard and mouse input fed by Engine.PressKey / Input.mousePosition.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -24,14 +24,11 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> downThisFrame = new HashSet<KeyCode>();
 
-        // Stand-in: settable here (or through Engine.MousePosition) since there is no real mouse.
+        // Stand-in: settable here since there is no real mouse.
         public static Vector3 mousePosition { get; set; }
 
         // True during the one frame after Engine.PressKey(key).
         public static bool GetKeyDown(KeyCode key) => downThisFrame.Contains(key);
-
-        // A pressed key is held for that same single frame only.
-        public static bool GetKey(KeyCode key) => downThisFrame.Contains(key);
 
         internal static void Press(KeyCode key) => pressed.Add(key);
 

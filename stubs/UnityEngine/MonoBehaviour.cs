@@ -12,8 +12,6 @@ namespace UnityEngine
         internal bool onEnableSent;
         internal Messages.Table messages;
 
-        public static void print(object message) => Debug.Log(message);
-
         public Coroutine StartCoroutine(IEnumerator routine) => StartCoroutine(routine, null);
 
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
@@ -53,10 +51,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(string methodName) => Coroutines.StopByName(this, methodName);
-
-        public void StopCoroutine(IEnumerator routine) => Coroutines.StopByRoutine(this, routine);
-
-        public void StopCoroutine(Coroutine routine) => Coroutines.Stop(routine);
 
         public void StopAllCoroutines() => Coroutines.StopAll(this);
     }

@@ -29,11 +29,7 @@ namespace UnityEngine
     {
         [SerializeField] private Vector2 m_Offset = Vector2.zero;
 
-        public Vector2 offset
-        {
-            get => m_Offset;
-            set => m_Offset = value;
-        }
+        public Vector2 offset => m_Offset;
 
         internal virtual bool OverlapPoint(Vector2 point) => false;
     }
@@ -64,10 +60,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
-
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
@@ -82,15 +74,11 @@ namespace UnityEngine
                 foreach (Collider2D collider in go.GetComponents<Collider2D>())
                 {
                     if (collider.enabled && collider.OverlapPoint(origin))
-                        return new RaycastHit2D { collider = collider, point = origin };
+                        return new RaycastHit2D { collider = collider };
                 }
             }
             return default;
         }
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, ~0);
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, Mathf.Infinity, ~0);
     }
 
     public enum ForceMode2D
@@ -102,12 +90,8 @@ namespace UnityEngine
     // No physics runs here: forces are accepted and forgotten.
     public class Rigidbody2D : Component
     {
-        public void AddForce(Vector2 force) { }
-
         public void AddForce(Vector2 force, ForceMode2D mode) { }
 
         public void AddTorque(float torque) { }
-
-        public void AddTorque(float torque, ForceMode2D mode) { }
     }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
         // Stand-in only: where the prefs live. Setting it loads that file (a missing file means no prefs).
         public static string FilePath
         {
-            get => filePath;
             set
             {
                 filePath = value;
@@ -25,36 +24,14 @@ namespace UnityEngine
             }
         }
 
-        public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => Get(key, out object v) && v is int i ? i : defaultValue;
 
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => Get(key, out object v) && v is float f ? f : defaultValue;
-
-        public static string GetString(string key) => GetString(key, "");
-        public static string GetString(string key, string defaultValue) => Get(key, out object v) && v is string s ? s : defaultValue;
-
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetString(string key, string value) => Set(key, value ?? "");
 
         public static bool HasKey(string key)
         {
             EnsureLoaded();
             return values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            EnsureLoaded();
-            if (values.Remove(key)) Save();
-        }
-
-        public static void DeleteAll()
-        {
-            EnsureLoaded();
-            values.Clear();
-            Save();
         }
 
         // Writes a temporary file, then moves it over the real one.

@@ -11,9 +11,6 @@ namespace UnityEngine
             generator = new System.Random(seed);
         }
 
-        // A float in [0, 1].
-        public static float value => (float)generator.NextDouble();
-
         // min inclusive, max exclusive (returns min when they are equal).
         public static int Range(int minInclusive, int maxExclusive)
         {

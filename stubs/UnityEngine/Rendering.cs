@@ -19,13 +19,12 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        [SerializeField] private bool m_Enabled = true;
         [SerializeField] private int m_SortingOrder;
 
+        // Nothing is drawn: the value is not kept.
         public bool enabled
         {
-            get => m_Enabled;
-            set => m_Enabled = value;
+            set { }
         }
 
         public int sortingOrder
@@ -37,14 +36,7 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        [SerializeField] private Sprite m_Sprite;
         [SerializeField] private Color m_Color = Color.white;
-
-        public Sprite sprite
-        {
-            get => m_Sprite;
-            set => m_Sprite = value;
-        }
 
         public Color color
         {
@@ -56,10 +48,6 @@ namespace UnityEngine
     // Nothing is simulated or drawn.
     public class ParticleSystem : Component
     {
-        public void Play() { }
-
-        public void Stop() { }
-
         public void Simulate(float t, bool withChildren, bool restart) { }
     }
 
@@ -68,37 +56,18 @@ namespace UnityEngine
     {
         // Stand-in only: a silent clip.
         public AudioClip() { }
-
-        // Stand-in only: a silent clip with a name.
-        public static AudioClip CreateBlank(string name) => new AudioClip { name = name };
     }
 
     // Nothing is heard here.
     public class AudioSource : Behaviour
     {
-        [SerializeField] private AudioClip m_Clip;
         [SerializeField] private bool m_Mute;
-        [SerializeField] private float m_Volume = 1f;
-
-        public AudioClip clip
-        {
-            get => m_Clip;
-            set => m_Clip = value;
-        }
 
         public bool mute
         {
             get => m_Mute;
             set => m_Mute = value;
         }
-
-        public float volume
-        {
-            get => m_Volume;
-            set => m_Volume = Mathf.Clamp01(value);
-        }
-
-        public void PlayOneShot(AudioClip clip) { }
 
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }

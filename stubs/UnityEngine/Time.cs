@@ -23,11 +23,6 @@ namespace UnityEngine
             set => timeScaleValue = value < 0f ? 0f : value;
         }
 
-        public static float time => (float)scaledTime;
-        public static float unscaledTime => (float)unscaledTimeValue;
-        // Simulated: the unscaled frame time added up, not the wall clock.
-        public static float realtimeSinceStartup => (float)unscaledTimeValue;
-
         internal static void Reset()
         {
             scaledTime = 0;

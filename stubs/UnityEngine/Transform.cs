@@ -28,12 +28,6 @@ namespace UnityEngine
             set => localPositionValue = value;
         }
 
-        public Quaternion localRotation
-        {
-            get => localRotationValue;
-            set => localRotationValue = value;
-        }
-
         public Vector3 localScale
         {
             get => localScaleValue;
@@ -42,7 +36,6 @@ namespace UnityEngine
 
         public Vector3 localEulerAngles
         {
-            get => localRotationValue.eulerAngles;
             set => localRotationValue = Quaternion.Euler(value);
         }
 
@@ -69,10 +62,9 @@ namespace UnityEngine
         // The scales multiplied up the hierarchy (rotation ignored).
         public Vector3 lossyScale => parentRef == null ? localScaleValue : Vector3.Scale(parentRef.lossyScale, localScaleValue);
 
-        // The object's green axis in world space; setting it turns the object so its up points that way.
+        // Setting the object's green axis turns the object so its up points that way.
         public Vector3 up
         {
-            get => rotation * Vector3.up;
             set => rotation = Quaternion.FromToRotation(Vector3.up, value);
         }
 
@@ -100,11 +92,7 @@ namespace UnityEngine
 
         // ---- Hierarchy
 
-        public Transform parent
-        {
-            get => parentRef;
-            set => SetParent(value, true);
-        }
+        public Transform parent => parentRef;
 
         public Transform root
         {
@@ -174,8 +162,6 @@ namespace UnityEngine
             }
             return current;
         }
-
-        public int GetSiblingIndex() => parentRef == null ? 0 : parentRef.children.IndexOf(this);
 
         public void SetSiblingIndex(int index)
         {

@@ -15,8 +15,6 @@ namespace UnityEngine
 
         public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
 
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture));
-
         // The body as application/x-www-form-urlencoded bytes.
         public byte[] data
         {
@@ -33,7 +31,7 @@ namespace UnityEngine
         }
     }
 
-    // GET without a form, POST with one. Yield it (or poll isDone) to wait for the answer.
+    // A POST of the form. Yield it (or poll isDone) to wait for the answer.
     public class WWW : CustomYieldInstruction, IDisposable
     {
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
@@ -41,17 +39,9 @@ namespace UnityEngine
         private readonly CancellationTokenSource cancel = new CancellationTokenSource();
         private volatile bool done;
         private string responseText = "";
-        private string errorText;
-
-        public WWW(string url)
-        {
-            this.url = url;
-            Begin(() => new HttpRequestMessage(HttpMethod.Get, url));
-        }
 
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             byte[] body = form.data;
             Begin(() =>
             {
@@ -61,15 +51,10 @@ namespace UnityEngine
             });
         }
 
-        public string url { get; }
-
         public bool isDone => done;
 
         // The answer's body ("" until done, or when there was no answer).
         public string text => done ? responseText : "";
-
-        // Null when all went well; otherwise what failed.
-        public string error => done ? errorText : null;
 
         public override bool keepWaiting => !done;
 
@@ -84,11 +69,10 @@ namespace UnityEngine
                     using HttpRequestMessage request = makeRequest();
                     using HttpResponseMessage response = await client.SendAsync(request, cancel.Token).ConfigureAwait(false);
                     responseText = await response.Content.ReadAsStringAsync(cancel.Token).ConfigureAwait(false);
-                    if (!response.IsSuccessStatusCode) errorText = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
-                    errorText = e is OperationCanceledException ? "Request aborted" : e.Message;
+                    // No answer: the text stays "".
                 }
                 finally
                 {

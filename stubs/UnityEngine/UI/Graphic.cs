@@ -1,11 +1,10 @@
-// Stand-in for the Unity engine (UnityEngine.UI): Graphic, MaskableGraphic, Image and Text (nothing is drawn).
+// Stand-in for the Unity engine (UnityEngine.UI): Graphic, Image and Text (nothing is drawn).
 namespace UnityEngine.UI
 {
     // A UI element with a color, on an object whose transform is a RectTransform.
     public abstract class Graphic : Behaviour
     {
         [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private bool m_RaycastTarget = true;
 
         public virtual Color color
         {
@@ -13,27 +12,16 @@ namespace UnityEngine.UI
             set => m_Color = value;
         }
 
+        // Nothing is clicked through graphics here: the value is not kept.
         public virtual bool raycastTarget
         {
-            get => m_RaycastTarget;
-            set => m_RaycastTarget = value;
+            set { }
         }
 
         public RectTransform rectTransform => transform as RectTransform;
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-        [SerializeField] private bool m_Maskable = true;
-
-        public bool maskable
-        {
-            get => m_Maskable;
-            set => m_Maskable = value;
-        }
-    }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         [SerializeField] private Sprite m_Sprite;
         [SerializeField] private float m_FillAmount = 1f;
@@ -58,7 +46,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] private string m_Text = "";
         [SerializeField] private int m_FontSize = 14;

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
@@ -20,42 +19,23 @@ namespace UnityEngine.UI
         // The graphic that shows the control's state; the host sets it (Unity's editor does it on creation).
         public Graphic targetGraphic
         {
-            get => m_TargetGraphic;
             set => m_TargetGraphic = value;
         }
 
-        public Image image
-        {
-            get => m_TargetGraphic as Image;
-            set => m_TargetGraphic = value;
-        }
-
-        public virtual bool IsInteractable() => m_Interactable;
-
-        public virtual bool IsActive() => isActiveAndEnabled;
+        public Image image => m_TargetGraphic as Image;
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
 
         [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick
-        {
-            get => m_OnClick;
-            set => m_OnClick = value;
-        }
-
-        // A click (from the host): runs onClick when the button is active, enabled and interactable.
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (IsActive() && IsInteractable()) m_OnClick.Invoke();
-        }
+        public ButtonClickedEvent onClick => m_OnClick;
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
+    public class Toggle : Selectable
     {
         [Serializable]
         public class ToggleEvent : UnityEvent<bool> { }
@@ -63,11 +43,7 @@ namespace UnityEngine.UI
         [SerializeField] private bool m_IsOn;
         [SerializeField] private ToggleEvent m_OnValueChanged = new ToggleEvent();
 
-        public ToggleEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
+        public ToggleEvent onValueChanged => m_OnValueChanged;
 
         // Changing it sends onValueChanged.
         public bool isOn
@@ -80,58 +56,24 @@ namespace UnityEngine.UI
                 m_OnValueChanged.Invoke(value);
             }
         }
-
-        // A click (from the host) flips the toggle when it is active and interactable.
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (IsActive() && IsInteractable()) isOn = !isOn;
-        }
     }
 
     public class Dropdown : Selectable
     {
         [Serializable]
-        public class OptionData
-        {
-            [SerializeField] private string m_Text;
-
-            public OptionData() { }
-
-            public OptionData(string text)
-            {
-                m_Text = text;
-            }
-
-            public string text
-            {
-                get => m_Text;
-                set => m_Text = value;
-            }
-        }
-
-        [Serializable]
         public class DropdownEvent : UnityEvent<int> { }
 
-        [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
+        // Nothing is drawn: only the number of options is kept.
+        [SerializeField] private int m_OptionCount;
         [SerializeField] private int m_Value;
         [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
 
-        public List<OptionData> options
-        {
-            get => m_Options;
-            set => m_Options = value;
-        }
-
         public void AddOptions(List<string> texts)
         {
-            foreach (string text in texts) m_Options.Add(new OptionData(text));
+            m_OptionCount += texts.Count;
         }
 
-        public DropdownEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
+        public DropdownEvent onValueChanged => m_OnValueChanged;
 
         // Kept within the options; changing it sends onValueChanged.
         public int value
@@ -139,7 +81,7 @@ namespace UnityEngine.UI
             get => m_Value;
             set
             {
-                int clamped = m_Options.Count == 0 ? 0 : Mathf.Clamp(value, 0, m_Options.Count - 1);
+                int clamped = m_OptionCount == 0 ? 0 : Mathf.Clamp(value, 0, m_OptionCount - 1);
                 if (clamped == m_Value) return;
                 m_Value = clamped;
                 m_OnValueChanged.Invoke(clamped);
@@ -149,37 +91,10 @@ namespace UnityEngine.UI
 
     public class Scrollbar : Selectable
     {
-        [Serializable]
-        public class ScrollEvent : UnityEvent<float> { }
-
-        [SerializeField] private float m_Value;
-        [SerializeField] private float m_Size = 0.2f;
-        [SerializeField] private ScrollEvent m_OnValueChanged = new ScrollEvent();
-
-        public ScrollEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
-
-        // 0..1; changing it sends onValueChanged.
-        public float value
-        {
-            get => m_Value;
-            set
-            {
-                float clamped = Mathf.Clamp01(value);
-                if (clamped == m_Value) return;
-                m_Value = clamped;
-                m_OnValueChanged.Invoke(clamped);
-            }
-        }
-
-        // The handle's share of the bar, 0..1.
+        // The handle's share of the bar; nothing is drawn, so the value is not kept.
         public float size
         {
-            get => m_Size;
-            set => m_Size = Mathf.Clamp01(value);
+            set { }
         }
     }
 }
