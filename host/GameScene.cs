@@ -15,10 +15,10 @@ using UnityEngine.UI;
 
 public static class GameScene
 {
-    public static string ReceiptUrl = "http://127.0.0.1:8801/receipt";
+    public static string ReceiptUrl;
 
     // ---- GameData.json
-    class Mob { public string Name; public MonsterRace Race; public int Star, Resell; public AttackType Attack; public MoveType Move; public MobSkillType Skill; public PassiveType Passive; public SubPassiveType SubPassive; public float Hp, Damage, AttackSpeed, SkillDamage, SkillTime, SkillCool; }
+    class Mob { public string Name; public MonsterRace Race; public int Star, Resell; public AttackType Attack; public MoveType Move; public MobSkillType Skill; public PassiveType Passive; public SubPassiveType SubPassive; public float Hp, Damage, AttackSpeed, SkillTime, SkillCool; }
     class Enemy { public string Name; public BossType BossType; public AttackType Attack; public BossSkillType Skill; public float AttackSpeed, SkillTime, SkillCool; }
     class Data { public Mob[] Monsters; public Enemy[] NormalMobs, BossMobs; public QuestInformation[] Quests; public string[] Skill_Active_Info, Skill_Active_SkillDamage, Skill_Active_SkillCoolTime, Skill_Passive_Info, Skill_SubPassive_Info, RandomTexts; }
 
@@ -163,7 +163,7 @@ public static class GameScene
         Fill(gacha, gacha.transform);
         Btn("GachaClose", gacha.transform, gacha.SetDisable);
         shop.RandomGachaManager = gacha;
-        for (int i = 0; i < 6; i++) { int r = i; dia[17 + r] = Enable(Btn("GachaRace" + r, shopBox, () => shop.PurchaseRandomGacha(r)), "300"); }
+        for (int i = 0; i < 6; i++) { int r = i; dia[17 + r] = Enable(Btn("GachaRace" + r, shopBox, () => shop.PurchaseRandomGacha(r)), InappManager.GachaCost.ToString()); }
         dia[15] = Enable(shop.Pack_2_Button = Btn("Package2", shopBox, () => shop.PurchasePackage(1)), "");
         dia[16] = Enable(shop.Pack_3_Button = Btn("Package3", shopBox, () => shop.PurchasePackage(2)), "");
         shop.NoAdsDoubleCoinButton = Btn("NoAdsDoubleCoin", shopBox, () => shop.PurchaseInapplItems(0));
@@ -211,7 +211,9 @@ public static class GameScene
         Btn("YoutubeButton", settingBox, settings.JoinYoutube);
         Btn("MoreGamesButton", settingBox, settings.JoinMoreGames);
         Btn("RateUsButton", settingBox, settings.JoinRateUs);
-        Fill(settings, settingBox, "BGMImages 2, SFXImages 2");
+        settings.SFXImages = new[] { Sprite.CreateBlank("SFX muted"), Sprite.CreateBlank("SFX on") }; // [muted, on], as SettingManager reads them
+        settings.BGMImages = new[] { Sprite.CreateBlank("BGM muted"), Sprite.CreateBlank("BGM on") };
+        Fill(settings, settingBox);
 
         // ---- Popups: new character, dictionary, character info, loading
         GetNewCharacterPanel newChr = Make<Image>("NewCharacterPanel", canvas).gameObject.AddComponent<GetNewCharacterPanel>();
@@ -323,8 +325,8 @@ public static class GameScene
         Monster mob = GameObject.CreatePrefab(m.Name).AddComponent<Monster>();
         (mob.myType, mob.myRace, mob.myStarLevel, mob.myName, mob.ResellCost) = ((MobType)i, m.Race, m.Star, m.Name, m.Resell);
         (mob.myAttackType, mob.myMoveType, mob.mySkillType, mob.myPassiveType, mob.mySubPassiveType) = (m.Attack, m.Move, m.Skill, m.Passive, m.SubPassive);
-        (mob.startHealth, mob.startDamage, mob.AttackSpeed, mob.SkillDamage, mob.SkillContinuesTime, mob.SkillCoolTimeMax) =
-            (m.Hp, m.Damage, m.AttackSpeed, m.SkillDamage, m.SkillTime, m.SkillCool);
+        (mob.startHealth, mob.startDamage, mob.AttackSpeed, mob.SkillContinuesTime, mob.SkillCoolTimeMax) =
+            (m.Hp, m.Damage, m.AttackSpeed, m.SkillTime, m.SkillCool);
         Fighter(mob, m.Move == MoveType.FLYING ? Obj("FlyingMobDefault", mob.transform).transform : mob.transform);
         return mob.transform;
     }

@@ -19,7 +19,6 @@ public class Session
     public Session(string savePath, int seed, string receiptUrl)
     {
         Engine.Reset();
-        DG.Tweening.TweenRunner.Reset();
         EZ_Pooling.EZ_PoolManager.Reset();
         Engine.Log = line => output.AppendLine(line);
         PlayerPrefs.FilePath = savePath;
@@ -263,7 +262,7 @@ public class Session
             Image image = go.GetComponent<Image>();
             if (text != null && text.enabled) Print(PathOf(go) + ": " + OneLine(text.text));
             if (mesh != null && mesh.enabled) Print(PathOf(go) + ": " + OneLine(mesh.text));
-            if (image != null && image.enabled && image.sprite != null && image.sprite.name != "") Print(PathOf(go) + ": [" + image.sprite.name + "]");
+            if (image != null && image.enabled && image.color.a > 0 && image.sprite != null && image.sprite.name != "") Print(PathOf(go) + ": [" + image.sprite.name + "]");
         }
     }
 

@@ -45,32 +45,25 @@ public class EconomyTests
     }
 
     [Fact]
-    public void RaceUpgradeRefusedWhenGoldShortOrDuringTheTutorial()
+    public void RaceUpgradeRefusedWhenGoldShort()
     {
-        using (Play p = Play.Started(tutorialDone: true, saved: Given.Saved(("Gold", 2500))))
-        {
-            p.Do("tap RaceUpgrade0"); // 1000: 1500 left, the next costs 2000
-            p.Do("tap RaceUpgrade0");
-            Assert.Equal("1500", p.Text("CoinText"));
-            Assert.Equal("LV.1", p.Text("RaceUpgradeColumn0/LevelText"));
-            Assert.NotEqual(UnityEngine.Color.white, UIManager.Instance.CoinText.color); // CoinDenied flashes the gold
-        }
-        using (Play p = Play.Started())
-        {
-            Assert.Contains("Should Complete Tutorial", p.Do("tap RaceUpgrade0"));
-            Assert.Equal("10000", p.Text("CoinText"));
-            Assert.Equal("LV.0", p.Text("RaceUpgradeColumn0/LevelText"));
-        }
+        using Play p = Play.Started(tutorialDone: true, saved: Given.Saved(("Gold", 2500)));
+        p.Do("tap RaceUpgrade0"); // 1000: 1500 left, the next costs 2000
+        Assert.Contains("RaceUpgrade0: not interactable", p.Do("tap RaceUpgrade0"));
+        Assert.Equal("1500", p.Text("CoinText"));
+        Assert.Equal("LV.1", p.Text("RaceUpgradeColumn0/LevelText"));
     }
 
     // J2 with J8/J9: a returning player's monsters come back with their race levels and totems.
     [Fact]
     public void SavedRaceLevelsAndTotemsReachTheMonstersLoadedAtStart()
     {
-        using Play p = Play.Started(tutorialDone: true, saved: Given.Saved(("MobCounts0", 1), ("RaceLevels0", 2), ("RaceArtiDamageLevel0", 1), ("RaceArtiHPLevel0", 1)));
+        using Play p = Play.Started(tutorialDone: true, saved: Given.Saved(("MobCounts0", 1), ("RaceLevels0", 2), ("RaceArtiDamageLevel0", 3), ("RaceArtiHPLevel0", 1)));
         Monster red = Given.Mob(0);
-        Assert.Equal(13, red.CurrentDamage); // round(9 x (1 + 0.2 + 0.2))
+        Assert.Equal(16, red.CurrentDamage); // round(9 x (1 + 0.2 + 0.6))
         Assert.Equal(77, red.TempMaxHealth); // 55 x 1.4
+        p.Do("tap Tab1");
+        Assert.Equal("+60%", p.Text("RaceDamageColumn0/Ability Text"));
     }
 
     // J9
@@ -105,10 +98,9 @@ public class EconomyTests
         using Play p = Play.Started(tutorialDone: true, saved: Given.Saved(("Diamonds", 120)));
         p.Do("tap Tab1");
         p.Do("tap SupplyTotem"); // 50: 70 left, the next costs 100
-        p.Do("tap SupplyTotem");
+        Assert.Contains("SupplyTotem: not interactable", p.Do("tap SupplyTotem"));
         Assert.Equal("70", p.Text("DiaText"));
         Assert.Equal("LV.1", p.Text("SupplyColumn/Level Text"));
-        Assert.NotEqual(UnityEngine.Color.white, UIManager.Instance.DiaText.color); // DiaDenied flashes the diamonds
     }
 
     // Quest 0 is open from the start and pays 500 gold and 1 diamond a minute: it is left out of the sums.

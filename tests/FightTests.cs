@@ -80,6 +80,11 @@ public class FightTests
         Assert.Equal(3, Count(shown, "dmgText_Skill(Clone)/Body: -" + hit));
         Assert.Equal("0", p.Text("PotionText"));
         Assert.All(Mobs, m => Assert.True(m.BuffAtk_Enable && m.BuffSpd_Enable, m.name + " has no buff"));
+
+        foreach (Boss e in Enemies.ToArray()) e.Die(); // the stage is cleared: the monsters re-init, the 100 s buffs go on
+        p.Do("wait 3");
+        Assert.Equal("15", p.Text("StageText"));
+        Assert.All(Mobs, m => Assert.True(m.BuffAtk_Enable && m.currentBuffSpdTime > 90, m.name + " lost its buff"));
     }
 
     [Fact]

@@ -181,7 +181,9 @@ public class MonsterTests
         Assert.True(DictionaryManager.Instance.NewIcon.gameObject.activeInHierarchy);
 
         play.Do("tap DictionaryButton");
-        Assert.Contains("DictionaryPanel/SupplyText: 3 / 60", play.Do("show DictionaryPanel"));
+        string shown = play.Do("show DictionaryPanel");
+        Assert.Contains("DictionaryPanel/SupplyText: 3 / 60", shown);
+        Assert.Equal(3, shown.Split('\n').Count(l => l.Contains("/MobIcon: ["))); // kinds not found yet can't be seen
         Assert.False(DictionaryManager.Instance.NewIcon.gameObject.activeInHierarchy);
         Image[] icons = DictionaryManager.Instance.MobIcons;
         Assert.Equal(new[] { 0, 1, 9 }, Enumerable.Range(0, 10).Where(i => icons[i].color == Color.white));

@@ -235,6 +235,8 @@ public class ShopTests
         p.Do("tap SFXButton");
         Assert.False(SoundManager.Instacne.SFXSource.mute);
         Assert.True(SoundManager.Instacne.BGMSource.mute);
+        string shown = p.Do("show SettingsPanel");
+        Assert.True(shown.Contains("SFXImage: [SFX on]") && shown.Contains("BGMImage: [BGM muted]"), shown);
         Assert.Contains("OpenURL: http://www.links.example/archives/3863?a=ent/", p.Do("tap FacebookButton"));
         Assert.Contains("OpenURL: http://www.links.example/archives/3863?a=ercent", p.Do("tap YoutubeButton"));
         Assert.Contains("OpenURL: http://www.links.example/archives/3863?a=9366979601471884", p.Do("tap MoreGamesButton"));

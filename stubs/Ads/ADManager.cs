@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class ADManager : MonoBehaviour
 {
-    public int ShopVideoPotions = 2;
+    const int ShopVideoPotions = 2;
 
     /// <summary>
     /// 보상 몬스터 광고
@@ -13,7 +13,6 @@ public class ADManager : MonoBehaviour
     {
         Debug.Log("ADManager: rewarded video finished (reward monster)");
         RewardActionManager reward = RewardActionManager.Instance;
-        reward.currentRewardPosition = CalledPosition.REWARD_MOB;
         switch (reward.currentRewardType)
         {
             case RewardType.GOLD:
@@ -37,7 +36,6 @@ public class ADManager : MonoBehaviour
     public void ShowRewardADSInInappShop()
     {
         Debug.Log("ADManager: rewarded video finished (shop)");
-        RewardActionManager.Instance.currentRewardPosition = CalledPosition.INAPP_SHOP;
         DataManager.SetPotion(true, ShopVideoPotions);
         SoundManager.Instacne.OnRewardSuccess();
         RewardActionManager.Instance.DoRewardPotions();

@@ -11,32 +11,20 @@ namespace UnityEngine.Purchasing
     {
         Consumable,
         NonConsumable,
-        Subscription,
     }
 
     public enum PurchaseProcessingResult
     {
         Complete,
-        Pending,
     }
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
-        ExistingPurchasePending,
-        ProductUnavailable,
-        SignatureInvalid,
-        UserCancelled,
         PaymentDeclined,
-        DuplicateTransaction,
-        Unknown,
     }
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown,
     }
 
     public interface IStoreListener
@@ -121,26 +109,16 @@ namespace UnityEngine.Purchasing
     }
 
     // Store-specific ids for a product, written as a collection initializer: new IDs { { "id", "GooglePlay" } }.
-    public class IDs : IEnumerable<KeyValuePair<string, string>>
+    // Nothing reads them: every product is known by its own id.
+    public class IDs : IEnumerable
     {
-        private readonly List<KeyValuePair<string, string>> ids = new List<KeyValuePair<string, string>>();
-
         public void Add(string id, params string[] stores)
         {
-            foreach (string store in stores)
-            {
-                ids.Add(new KeyValuePair<string, string>(store, id));
-            }
-        }
-
-        public IEnumerator<KeyValuePair<string, string>> GetEnumerator()
-        {
-            return ids.GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return GetEnumerator();
+            return Array.Empty<string>().GetEnumerator();
         }
     }
 
@@ -194,9 +172,6 @@ namespace UnityEngine.Purchasing
         // Token for the next purchase; null = the next purchase is declined.
         private static string nextPurchaseToken;
 
-        // Counts paid purchases, to give each receipt its own order id.
-        private static int paidPurchases;
-
         // Initialization always succeeds: the listener gets a controller holding the added products, all buyable.
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
@@ -216,7 +191,7 @@ namespace UnityEngine.Purchasing
             nextPurchaseToken = purchaseToken;
         }
 
-        // For the host: forget a payment that PayNextPurchase set up but no purchase used.
+        // For tests: forget a payment that PayNextPurchase set up but no purchase used.
         public static void Reset()
         {
             nextPurchaseToken = null;
@@ -245,7 +220,7 @@ namespace UnityEngine.Purchasing
                     return;
                 }
                 product.hasReceipt = true;
-                product.receipt = GooglePlayReceipt(product, token);
+                product.receipt = GooglePlayReceipt(token);
                 listener.ProcessPurchase(new PurchaseEventArgs(product));
             }
         }
@@ -269,20 +244,14 @@ namespace UnityEngine.Purchasing
             }
         }
 
-        // A Unity IAP receipt for Google Play:
-        // {"Store":"GooglePlay","TransactionID":"...","Payload":"{\"json\":\"{...purchase...}\",\"signature\":\"...\"}"}
+        // A Unity IAP receipt for Google Play, with the parts the game reads:
+        // {"Payload":"{\"json\":\"{...purchase...}\",\"signature\":\"...\"}"}
         // The purchase JSON is a string inside the Payload JSON, which is a string inside the receipt.
-        private static string GooglePlayReceipt(Product product, string purchaseToken)
+        private static string GooglePlayReceipt(string purchaseToken)
         {
             var options = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
-            paidPurchases++;
-            string orderId = "GPA.0000-0000-0000-" + paidPurchases.ToString("D5");
-
             string purchaseJson = JsonSerializer.Serialize(new Dictionary<string, string>
             {
-                ["orderId"] = orderId,
-                ["packageName"] = Application.identifier ?? string.Empty,
-                ["productId"] = product.definition.id,
                 ["purchaseToken"] = purchaseToken,
             }, options);
 
@@ -294,8 +263,6 @@ namespace UnityEngine.Purchasing
 
             return JsonSerializer.Serialize(new Dictionary<string, string>
             {
-                ["Store"] = "GooglePlay",
-                ["TransactionID"] = orderId,
                 ["Payload"] = payload,
             }, options);
         }

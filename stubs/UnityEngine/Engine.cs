@@ -316,7 +316,7 @@ namespace UnityEngine
 
         // ---- Destroying
 
-        // OnDisable then OnDestroy for every MonoBehaviour in the tree, then the whole tree is gone.
+        // OnDisable for every MonoBehaviour in the tree, then the whole tree is gone.
         private static void DestroyGameObject(GameObject root)
         {
             if (root.destroyed || !beingDestroyed.Add(root)) return;
@@ -329,13 +329,6 @@ namespace UnityEngine
                     foreach (Component c in go.components.ToArray())
                     {
                         if (c is MonoBehaviour mb && !mb.destroyed) SendDisable(mb);
-                    }
-                }
-                foreach (GameObject go in tree)
-                {
-                    foreach (Component c in go.components.ToArray())
-                    {
-                        if (c is MonoBehaviour mb && !mb.destroyed && mb.awoken) Call(mb, Messages.For(mb).OnDestroy);
                     }
                 }
 

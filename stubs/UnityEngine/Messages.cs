@@ -12,7 +12,7 @@ namespace UnityEngine
 
         internal sealed class Table
         {
-            public MethodInfo Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit;
+            public MethodInfo Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnApplicationQuit;
         }
 
         private static readonly Dictionary<Type, Table> tables = new Dictionary<Type, Table>();
@@ -32,7 +32,6 @@ namespace UnityEngine
                     FixedUpdate = FindParameterless(type, "FixedUpdate"),
                     LateUpdate = FindParameterless(type, "LateUpdate"),
                     OnDisable = FindParameterless(type, "OnDisable"),
-                    OnDestroy = FindParameterless(type, "OnDestroy"),
                     OnApplicationQuit = FindParameterless(type, "OnApplicationQuit"),
                 };
                 tables[type] = table;

@@ -7,11 +7,6 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, int> Layers = new Dictionary<string, int>
         {
-            ["Default"] = 0,
-            ["TransparentFX"] = 1,
-            ["Ignore Raycast"] = 2,
-            ["Water"] = 4,
-            ["UI"] = 5,
             ["DragBox"] = 11,
         };
 
@@ -27,10 +22,6 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        [SerializeField] private Vector2 m_Offset = Vector2.zero;
-
-        public Vector2 offset => m_Offset;
-
         internal virtual bool OverlapPoint(Vector2 point) => false;
     }
 
@@ -44,16 +35,14 @@ namespace UnityEngine
             set => m_Size = value;
         }
 
-        // The box: transform.position + offset, ± size / 2, both scaled by lossyScale (rotation ignored).
+        // The box: transform.position ± size / 2, scaled by lossyScale (rotation ignored).
         internal override bool OverlapPoint(Vector2 point)
         {
             Vector3 scale = transform.lossyScale;
             Vector3 center = transform.position;
-            float cx = center.x + offset.x * scale.x;
-            float cy = center.y + offset.y * scale.y;
             float halfWidth = Mathf.Abs(size.x * scale.x) / 2f;
             float halfHeight = Mathf.Abs(size.y * scale.y) / 2f;
-            return point.x >= cx - halfWidth && point.x <= cx + halfWidth && point.y >= cy - halfHeight && point.y <= cy + halfHeight;
+            return Mathf.Abs(point.x - center.x) <= halfWidth && Mathf.Abs(point.y - center.y) <= halfHeight;
         }
     }
 
@@ -83,7 +72,6 @@ namespace UnityEngine
 
     public enum ForceMode2D
     {
-        Force = 0,
         Impulse = 1,
     }
 

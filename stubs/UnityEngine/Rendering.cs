@@ -12,9 +12,8 @@ namespace UnityEngine
             pixelSize = new Vector2(100f, 100f);
         }
 
-        // Stand-in only: a blank sprite with a name and a size.
-        public static Sprite CreateBlank(string name, float width = 100f, float height = 100f) =>
-            new Sprite { name = name, pixelSize = new Vector2(width, height) };
+        // Stand-in only: a blank sprite with a name.
+        public static Sprite CreateBlank(string name) => new Sprite { name = name };
     }
 
     public class Renderer : Component

@@ -27,6 +27,9 @@ public class DataManager : MonoBehaviour
     public static bool NOADS;
     public static bool DOUBLECOIN;
 
+    // 비용이 오른 뒤 (다음 프레임) 구매 버튼 갱신
+    static bool buttonsChanged;
+
     const string DB_Gold = "Gold";
     const string DB_Dia = "Diamonds";
     const string DB_Potion = "Potion";
@@ -66,7 +69,14 @@ public class DataManager : MonoBehaviour
 
         // 현재 서플라이는 소환된 몬스터가 채운다
         CurrentSupplyCount = 0;
-        MaxSupplyCount = Enums.DefaultSupplyCount + SupplyArtiLevel;
+    }
+
+    void LateUpdate()
+    {
+        if (!buttonsChanged) return;
+        buttonsChanged = false;
+        UIManager.Instance.CheckAllGoldPurchaseButtons();
+        UIManager.Instance.CheckAllDiamondPurchaseButtons();
     }
 
     public static void SetCoin(bool isPlus, int count)
@@ -74,7 +84,7 @@ public class DataManager : MonoBehaviour
         GOLD += isPlus ? count : -count;
         ObscuredPrefs.SetInt(DB_Gold, GOLD);
         UIManager.Instance.OnGetCoin(isPlus ? 1 : 2, count);
-        UIManager.Instance.CheckAllGoldPurchaseButtons();
+        buttonsChanged = true;
     }
 
     public static void SetDia(bool isPlus, int count)
@@ -82,7 +92,7 @@ public class DataManager : MonoBehaviour
         Diamonds += isPlus ? count : -count;
         ObscuredPrefs.SetInt(DB_Dia, Diamonds);
         UIManager.Instance.OnGetDia(isPlus ? 1 : 2, count);
-        UIManager.Instance.CheckAllDiamondPurchaseButtons();
+        buttonsChanged = true;
     }
 
     public static void SetPotion(bool isPlus, int count)

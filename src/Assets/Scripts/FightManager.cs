@@ -13,8 +13,8 @@ public class FightManager : MonoBehaviour
     public bool StartFight;
     public bool needWating;
 
-    public StageChallengeState CurrentState;
-    public StageTypes CurrentStageType;
+    StageChallengeState CurrentState;
+    StageTypes CurrentStageType;
 
     public List<Boss> bossMobList = new List<Boss>();
 
@@ -25,15 +25,15 @@ public class FightManager : MonoBehaviour
     [Header("Enemy Prefabs")]
     public Transform[] NormalMobs;
     public Transform[] BossMobs;
-    public int NormalMobCount = 3;
-    public float EnemySpacingX = 1.25f;
+    int NormalMobCount = 3;
+    float EnemySpacingX = 1.25f;
 
     [Header("HP Gages")]
     public Image PlayerHPGage;
     public Image EnemyHPGage;
 
-    public float MovementTime = 1f;
-    public float NoticeTime = 2f;
+    float MovementTime = 1f;
+    float NoticeTime = 2f;
 
     float PlayerPercentage = 1;
     float EnemyPercentage = 1;
@@ -77,7 +77,7 @@ public class FightManager : MonoBehaviour
         return StageTypes.Normal;
     }
 
-    public float GetStagePow(StageTypes type)
+    float GetStagePow(StageTypes type)
     {
         switch (type)
         {
@@ -159,7 +159,15 @@ public class FightManager : MonoBehaviour
         yield return new WaitForSeconds(NoticeTime);
 
         SoundManager.Instacne.OnNextStage();
+        // 버프 남은 시간은 다음 스테이지에도 유지
+        List<Monster> mobs = MixManager.Instance.CurrentSpawnedMonster;
+        List<float> atk = mobs.ConvertAll(m => m.currentBuffAtkTime), spd = mobs.ConvertAll(m => m.currentBuffSpdTime);
         MixManager.Instance.ReInitAll();
+        for (int i = 0; i < mobs.Count; i++)
+        {
+            if (atk[i] > 0) mobs[i].GetBuffAtk(atk[i]);
+            if (spd[i] > 0) mobs[i].GetBuffSpd(spd[i]);
+        }
         CurrentState = StageChallengeState.StageChallenge_Wait;
     }
 

@@ -72,40 +72,40 @@ public class TotemColumn : MonoBehaviour {
                 break;
 
             case myTotemColumnType.RED_ATTACK:
-                returnTxt = string.Format("+{0}%", Enums.RACE_DAMAGEBONUS[0] * 100);
+                returnTxt = string.Format("+{0}%", (Enums.RACE_DAMAGEBONUS[0] * 100).ToString("N0"));
                 break;
             case myTotemColumnType.RED_HP:
-                returnTxt = string.Format("+{0}%", Enums.RACE_HPBONUS[0] * 100);
+                returnTxt = string.Format("+{0}%", (Enums.RACE_HPBONUS[0] * 100).ToString("N0"));
                 break;
             case myTotemColumnType.YELLOW_ATTACK:
-                returnTxt = string.Format("+{0}%", Enums.RACE_DAMAGEBONUS[1] * 100);
+                returnTxt = string.Format("+{0}%", (Enums.RACE_DAMAGEBONUS[1] * 100).ToString("N0"));
                 break;
             case myTotemColumnType.YELLOW_HP:
-                returnTxt = string.Format("+{0}%", Enums.RACE_HPBONUS[1] * 100);
+                returnTxt = string.Format("+{0}%", (Enums.RACE_HPBONUS[1] * 100).ToString("N0"));
                 break;
             case myTotemColumnType.GREEN_ATTACK:
-                returnTxt = string.Format("+{0}%", Enums.RACE_DAMAGEBONUS[2] * 100);
+                returnTxt = string.Format("+{0}%", (Enums.RACE_DAMAGEBONUS[2] * 100).ToString("N0"));
                 break;
             case myTotemColumnType.GREEN_HP:
-                returnTxt = string.Format("+{0}%", Enums.RACE_HPBONUS[2] * 100);
+                returnTxt = string.Format("+{0}%", (Enums.RACE_HPBONUS[2] * 100).ToString("N0"));
                 break;
             case myTotemColumnType.BROWN_ATTACK:
-                returnTxt = string.Format("+{0}%", Enums.RACE_DAMAGEBONUS[3] * 100);
+                returnTxt = string.Format("+{0}%", (Enums.RACE_DAMAGEBONUS[3] * 100).ToString("N0"));
                 break;
             case myTotemColumnType.BROWN_HP:
-                returnTxt = string.Format("+{0}%", Enums.RACE_HPBONUS[3] * 100);
+                returnTxt = string.Format("+{0}%", (Enums.RACE_HPBONUS[3] * 100).ToString("N0"));
                 break;
             case myTotemColumnType.PURPLE_ATTACK:
-                returnTxt = string.Format("+{0}%", Enums.RACE_DAMAGEBONUS[4] * 100);
+                returnTxt = string.Format("+{0}%", (Enums.RACE_DAMAGEBONUS[4] * 100).ToString("N0"));
                 break;
             case myTotemColumnType.PURPLE_HP:
-                returnTxt = string.Format("+{0}%", Enums.RACE_HPBONUS[4] * 100);
+                returnTxt = string.Format("+{0}%", (Enums.RACE_HPBONUS[4] * 100).ToString("N0"));
                 break;
             case myTotemColumnType.BLUE_ATTACK:
-                returnTxt = string.Format("+{0}%", Enums.RACE_DAMAGEBONUS[5] * 100);
+                returnTxt = string.Format("+{0}%", (Enums.RACE_DAMAGEBONUS[5] * 100).ToString("N0"));
                 break;
             case myTotemColumnType.BLUE_HP:
-                returnTxt = string.Format("+{0}%", Enums.RACE_HPBONUS[5] * 100);
+                returnTxt = string.Format("+{0}%", (Enums.RACE_HPBONUS[5] * 100).ToString("N0"));
                 break;
         }
 
