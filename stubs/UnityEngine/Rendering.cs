@@ -4,13 +4,8 @@ namespace UnityEngine
     // An image asset; here only a name and a size in pixels.
     public sealed class Sprite : Object
     {
-        internal Vector2 pixelSize;
-
-        // Stand-in only: a blank sprite (Unity makes sprites from textures).
-        public Sprite()
-        {
-            pixelSize = new Vector2(100f, 100f);
-        }
+        // Stand-in only: every sprite is blank, 100 x 100 (Unity makes sprites from textures).
+        internal Vector2 pixelSize = new Vector2(100f, 100f);
 
         // Stand-in only: a blank sprite with a name.
         public static Sprite CreateBlank(string name) => new Sprite { name = name };

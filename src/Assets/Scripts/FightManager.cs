@@ -165,8 +165,8 @@ public class FightManager : MonoBehaviour
         MixManager.Instance.ReInitAll();
         for (int i = 0; i < mobs.Count; i++)
         {
-            if (atk[i] > 0) mobs[i].GetBuffAtk(atk[i]);
-            if (spd[i] > 0) mobs[i].GetBuffSpd(spd[i]);
+            mobs[i].currentBuffAtkTime = atk[i];
+            mobs[i].currentBuffSpdTime = spd[i];
         }
         CurrentState = StageChallengeState.StageChallenge_Wait;
     }
