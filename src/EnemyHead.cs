@@ -16,7 +16,7 @@ public class EnemyHead : MonoBehaviour
         if (Vector2.Distance(myTransform.position, to) >= 0.1f)
         {
             float d = FightManager.Instance.StartFight ? 1f : 6f;
-            myTransform.position = Vector2.Lerp(myTransform.position, to, Time.fixedDeltaTime * d);
+            myTransform.position = Vector2.Lerp(myTransform.position, to, Time.deltaTime * d);
         }
     }
 

@@ -146,6 +146,10 @@ public class EconomyTests
         p.Do("tap RebirthConfirm");
         p.Do("wait 8");
         Assert.Equal(1f, Time.timeScale);
+        Transform flash = RebirthManager.Instance.FlashLight1.transform;
+        Quaternion turned = flash.rotation;
+        p.Do("wait 1");
+        Assert.Equal(turned, flash.rotation);             // the flash stopped turning
         Assert.Equal("561", p.Text("DiaText"));
         Assert.Equal("1", p.Text("StageText"));
         Assert.Equal(1, Assert.Single(MixManager.Instance.CurrentSpawnedMonster).myStarLevel);

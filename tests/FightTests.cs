@@ -250,6 +250,23 @@ public class FightTests
     }
 
     [Fact]
+    public void Passives_FRaisesDamageByATenthOncePerTenAttacks()
+    {
+        using Play p = Start(9, new[] { 36 }, () => ObscuredPrefs.SetInt("CurrentStage", 10));
+        UntilFighting(p);
+        foreach (Boss e in Enemies) Set(e, 0, 1000000);
+        Monster templar = Mobs.Single();
+        float dmg = templar.CurrentDamage;
+
+        for (int i = 0; i < 2000 && templar.CurrentDamage == dmg; i++) p.Do("wait 0.02");
+        Assert.Equal(dmg * 1.1f, templar.CurrentDamage);
+        float total = Enemies.Sum(e => e.health);
+        p.Do("wait 5");                                   // a few attacks more, fewer than ten
+        Assert.True(Enemies.Sum(e => e.health) < total, "no attack");
+        Assert.Equal(dmg * 1.1f, templar.CurrentDamage);
+    }
+
+    [Fact]
     public void ActiveSkills_EveryMonsterSkillReachesItsEffectWithoutException()
     {
         using Play p = Start(3, Enumerable.Range(18, 42).ToArray());

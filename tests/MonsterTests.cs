@@ -92,6 +92,11 @@ public class MonsterTests
         var (a, b) = play.SamePair() ?? throw new Exception("seed 12 gives no pair");
         int kind = MixDragHandler.Instance.CurrentInfoBoxList.First(x => x.name == a).myTypeIndex;
         play.Do("tap MixButton");
+        play.Do("wait 0.04");
+        play.Do("tap MixButton");                 // closed before it was fully open
+        play.Do("wait 1");
+        Assert.Equal(1324, UIManager.Instance.DownBoxRect.sizeDelta.y);
+        play.Do("tap MixButton");
         play.Do("wait 1");
 
         play.Do($"drag {a} {b}");

@@ -44,6 +44,10 @@ public class FightManager : MonoBehaviour
         GameManager.OnRebirth += OnRebirth;
         CurrentState = StageChallengeState.StageChallenge_Wait;
     }
+    void OnDestroy()
+    {
+        GameManager.OnRebirth -= OnRebirth;
+    }
 
     void Update()
     {

@@ -44,6 +44,10 @@ public class GetNewCharacterPanel : MonoBehaviour {
 
         this.gameObject.SetActive(true);
         StopCoroutine("DelayOff");
+        BGImage.DOKill(false);
+        NewText.DOKill(false);
+        BrightLight_Front.DOKill(false);
+        BrightLight_Back.DOKill(false);
         isEnable = true;
 		SetGraphics (true);
 

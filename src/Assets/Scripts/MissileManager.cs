@@ -49,6 +49,10 @@ public class MissileManager : MonoBehaviour {
 
 		GameManager.OnRebirth += DespawnAllMissiles;
 	}
+	void OnDestroy () {
+		GameManager.OnResetFight -= OnResetFight;
+		GameManager.OnRebirth -= DespawnAllMissiles;
+	}
     private void OnResetFight()
     {
         DespawnAllMissiles();

@@ -55,6 +55,10 @@ public class MixManager : MonoBehaviour {
         MobCounts = new int[System.Enum.GetValues(typeof(MobType)).Length];
         GameManager.OnRebirth += OnRebirth;
     }
+    void OnDestroy()
+    {
+        GameManager.OnRebirth -= OnRebirth;
+    }
     void Start()
     {
         LoadAllMonstersFromDB();

@@ -313,6 +313,7 @@ public class Monster : LivingEntity
             if (SkillTempCount >= 10)
             {
                 CurrentDamage = CurrentDamage * 1.1f; 
+                SkillTempCount = 0;
             }
         }
         

@@ -63,7 +63,7 @@ public class NoticeBox : MonoBehaviour
 
         Reset(Success);
        
-        InfoText.DOFade(1, fadeinTime).SetDelay(fadeinTime);
+        InfoText.DOFade(1, fadeinTime).SetUpdate(true).SetDelay(fadeinTime);
         
         NoticeImage.rectTransform.DOAnchorPosX(0, fadeinTime).SetUpdate(true).OnComplete(() =>
         {

@@ -59,6 +59,10 @@ public class ParticleManager : MonoBehaviour
         Instance = this;
         GameManager.OnRebirth += OnRebirth;
     }
+    void OnDestroy()
+    {
+        GameManager.OnRebirth -= OnRebirth;
+    }
    
     public void SpawnChargeParticle_Green_6(Vector2 pos)
     {

@@ -216,7 +216,7 @@ public class RebirthManager : MonoBehaviour
             SetRebirthEnable(false);
             MixManager.Instance.ToggleScrpit.OnToggleChange(0);
             SurePanelBox.gameObject.SetActive(false);
-            FlashLight1.DOKill();
+            FlashLight1.transform.DOKill();
             FlashLight1.gameObject.SetActive(false);
             SurePanelBG.color = Color.clear;
             if (isSpecialRebirth)

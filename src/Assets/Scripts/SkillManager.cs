@@ -28,6 +28,11 @@ public class SkillManager : MonoBehaviour
         GameManager.OnResetFight += OnFightReset;
         GameManager.OnRebirth += OnRebirth;
     }
+    void OnDestroy()
+    {
+        GameManager.OnResetFight -= OnFightReset;
+        GameManager.OnRebirth -= OnRebirth;
+    }
     void OnFightReset()
     {
         CheckSkillsDelay.AtkIsEnable = false;

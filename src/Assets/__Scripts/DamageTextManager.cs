@@ -15,6 +15,10 @@ public class DamageTextManager : MonoBehaviour {
         Instance = this;
         GameManager.OnRebirth += OnRebirth;
     }
+    private void OnDestroy()
+    {
+        GameManager.OnRebirth -= OnRebirth;
+    }
 
     //리셋.
     private void OnRebirth()

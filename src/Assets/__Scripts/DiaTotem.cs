@@ -101,7 +101,7 @@ public class DiaTotem : MonoBehaviour
 
         index++;
 
-        if (index >= RewardTexts.Length - 1)
+        if (index > RewardTexts.Length - 1)
         {
             index = 0;
         }

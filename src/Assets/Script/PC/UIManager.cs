@@ -310,7 +310,7 @@ public class UIManager : MonoBehaviour
             () => SupplyText.fontSize,
             x => SupplyText.fontSize = x,
             DefaultSupplyFontSize,
-            InvideHalfDuration);
+            InvideHalfDuration).SetUpdate(true);
         });
     }
     float InvideDuration = 0.4f;
@@ -432,7 +432,7 @@ public class UIManager : MonoBehaviour
     }
     void DoKillAll()
     {
-        DownBoxImage.DOKill();
+        DownBoxRect.DOKill();
         TotemBoxImage.DOKill();
         mainCamera.DOKill();
     }

@@ -53,6 +53,10 @@ public class CoinAnimationManager : MonoBehaviour {
             DiaImages [i].enabled = false;
         } 
     }
+    void OnDestroy()
+    {
+        GameManager.OnRebirth -= OnRebirth;
+    }
 
     void OnRebirth()
     {

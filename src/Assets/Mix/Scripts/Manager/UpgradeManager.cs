@@ -31,6 +31,10 @@ public class UpgradeManager : MonoBehaviour
 			CurrentRaceLevels[i] = ObscuredPrefs.HasKey(DB_RaceLevels+i) ? ObscuredPrefs.GetInt(DB_RaceLevels+i) : 0;
 		}
 	}
+	void OnDestroy()
+	{
+		GameManager.OnRebirth -= OnRebirth;
+	}
 
     void OnRebirth()
     {

@@ -35,6 +35,7 @@ public class Skill_P_9 : MonoBehaviour
         ParticleManager.Instance.Skill_P_9_Arrived(pos);
         float damage = GameManager.ReturnSkillDamage(standardMob.CurrentDamage, 2.3f);
         standardMob.targetMob = FightManager.Instance.GetRandomBoss();
+        if (standardMob.targetMob == null) return;
         standardMob.targetMob.TakeDamage(standardMob, damage, (int)DamageType.skill);
         ParticleManager.Instance.SpawnHitParticle(standardMob.targetMob.HitStandard.position, 3);
         SoundManager.Instacne.DoSkillSound((int)SkillSound.HolyStrike);

@@ -31,6 +31,10 @@ public class Skill_G_6 : ISkill {
         yield return new WaitForSeconds(0.5f);
 
         standardMob.targetMob = FightManager.Instance.GetRandomBoss();
+        if (standardMob.targetMob == null) {
+            GameManager.SetDespawn(myTransform);
+            yield break;
+        }
         endPos = standardMob.targetMob.HitStandard.position;
 
         myTransform.position = standardMob.ShootPos.position;

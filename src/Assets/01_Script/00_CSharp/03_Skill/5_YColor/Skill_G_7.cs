@@ -35,6 +35,10 @@ public class Skill_G_7 : ISkill {
         }
 
         standardMob.targetMob = FightManager.Instance.GetRandomBoss();
+        if (standardMob.targetMob == null) {
+            GameManager.SetDespawn(myTransform);
+            yield break;
+        }
 
         startPos = standardMob.ShootPos.position;
         endPos = standardMob.targetMob.HitStandard.position;

@@ -155,6 +155,7 @@ public class MixDragBox : MonoBehaviour, IEventSystemHandler, IDragHandler, IBeg
         if (!GameManager.CurrentPopupBox.Equals(CurrentPopupBox.BOX_1))
         {
             DoRealease();
+            return;
         }
         DragBox.DoMove(eventData.position);
 
