@@ -20,7 +20,7 @@ static class Given
 
 public class EconomyTests
 {
-    // J8
+    // Race upgrades
     [Fact]
     public void RaceUpgradeCostsGoldRaisesOnlyThatRaceAndIsSaved()
     {
@@ -54,7 +54,7 @@ public class EconomyTests
         Assert.Equal("LV.1", p.Text("RaceUpgradeColumn0/LevelText"));
     }
 
-    // J2 with J8/J9: a returning player's monsters come back with their race levels and totems.
+    // A returning player's monsters come back with their race levels and totems.
     [Fact]
     public void SavedRaceLevelsAndTotemsReachTheMonstersLoadedAtStart()
     {
@@ -66,7 +66,7 @@ public class EconomyTests
         Assert.Equal("+60%", p.Text("RaceDamageColumn0/Ability Text"));
     }
 
-    // J9
+    // Totems
     [Fact]
     public void TotemsCostDiamondsRaiseSupplyAndTheRaceAndAreSaved()
     {
@@ -132,7 +132,7 @@ public class EconomyTests
         }
     }
 
-    // J11
+    // Rebirth
     [Fact]
     public void RebirthFromStage51PaysElevenDiamondsAStageAndStartsOver()
     {
@@ -191,7 +191,7 @@ public class EconomyTests
         }
     }
 
-    // J14
+    // Quests
     [Fact]
     public void LockedQuestIsBoughtWithGoldAndOpenQuestsPayEveryRewardTime()
     {

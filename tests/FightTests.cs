@@ -5,7 +5,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J4 (fight and stages), J10 (user skills), and the fight rules they rest on.</summary>
+/// <summary>The fight and its stages, the user skills, and the fight rules they rest on.</summary>
 public class FightTests
 {
     static FightManager Fight => FightManager.Instance;
@@ -39,7 +39,7 @@ public class FightTests
     static bool Cloned(string name) => Engine.Objects.Any(g => g.name == name + "(Clone)");
 
     [Fact]
-    public void J4_MonstersFightStagesAndCollectDroppedCoins()
+    public void MonstersFightStagesAndCollectDroppedCoins()
     {
         using Play p = Start(3, new[] { 0, 1, 2 });
         Assert.Equal(("1", "10000", 3), (p.Text("StageText"), p.Text("CoinText"), Enemies.Count));
@@ -61,7 +61,7 @@ public class FightTests
     }
 
     [Fact]
-    public void J10_UserSkillsSpendPotionsForTheirEffects()
+    public void UserSkills_SpendPotionsForTheirEffects()
     {
         using Play p = Start(5, new[] { 6, 7, 8 }, () => { ObscuredPrefs.SetInt("CurrentStage", 13); ObscuredPrefs.SetInt("Potion", 4); });
         UntilFighting(p);
@@ -88,7 +88,7 @@ public class FightTests
     }
 
     [Fact]
-    public void J10_NoPotionNoFightOrTutorialMeansNoUserSkill()
+    public void UserSkills_NoPotionNoFightOrTutorialMeansNoSkill()
     {
         using (Play p = Start(5, new[] { 6 }))
         {
@@ -112,7 +112,7 @@ public class FightTests
     }
 
     [Fact]
-    public void J10_HealNeverTakesAMonsterBelowItsRaceBonusHealth()
+    public void UserSkills_HealNeverTakesAMonsterBelowItsRaceBonusHealth()
     {
         using Play p = Start(5, new[] { 6 }, () => ObscuredPrefs.SetInt("RaceLevels0", 1)); // human +10% hp
         UntilFighting(p);

@@ -11,7 +11,7 @@ using Xunit;
 
 public class ShopTests
 {
-    // J12
+    // Shop
     [Fact]
     public void ShopSellsARaceGachaMonsterShownOnTheGachaPanel()
     {
@@ -188,7 +188,7 @@ public class ShopTests
         }
     }
 
-    // J13
+    // Reward monster
     [Fact]
     public void RewardMonsterComesWithin300sAndPaysWhenTapped()
     {
@@ -220,7 +220,7 @@ public class ShopTests
         Assert.Equal("7", p.Text("PotionText"));
     }
 
-    // J15
+    // Settings
     [Fact]
     public void MutesToggleAndSurviveARestartAndLinksPrintTheirAddress()
     {
@@ -243,7 +243,7 @@ public class ShopTests
         Assert.Contains("OpenURL: http://www.links.example/archives/3863?a=m.percent.ugacha", p.Do("tap RateUsButton"));
     }
 
-    // J17
+    // Quit panel
     [Fact]
     public void EscapePausesWithTheQuitPanelAndQuitSavesTheMonsters()
     {

@@ -316,34 +316,34 @@ public class LivingEntity : MonoBehaviour, IDamageable
         switch (myRace)
         {
             case MonsterRace.HUMAN:
-                int yourCount = MixManager.Instance.MobCounts[54];
-                if (yourCount > 1)
+                int humanCount = MixManager.Instance.MobCounts[Enums.S_1_Index];
+                if (humanCount > 1)
                 {
-                    bonus += 0.1f * yourCount;
+                    bonus += Enums.STAR_6_1_HPBONUS * humanCount;
                 }
                 break;
             
             case MonsterRace.ELF:
-                int mySelfCount = MixManager.Instance.MobCounts[56];
-                if (mySelfCount > 1)
+                int elfCount = MixManager.Instance.MobCounts[Enums.S_3_Index];
+                if (elfCount > 1)
                 {
-                    bonus += (0.35f * mySelfCount);
+                    bonus += (Enums.STAR_6_3_HPBONUS * elfCount);
                 }
                 break;
             
             case MonsterRace.FOREST:
-                int imCount = MixManager.Instance.MobCounts[57];
-                if (imCount > 1)
+                int forestCount = MixManager.Instance.MobCounts[Enums.S_4_Index];
+                if (forestCount > 1)
                 {
-                    bonus += 0.1f * imCount;
+                    bonus += 0.1f * forestCount;
                 }
                 break;
             
             case MonsterRace.DARK:
-                int darkCount = MixManager.Instance.MobCounts[58];
+                int darkCount = MixManager.Instance.MobCounts[Enums.S_5_Index];
                 if (darkCount > 1)
                 {
-                    bonus += 0.1f * darkCount;
+                    bonus += Enums.STAR_6_5_HPBONUS * darkCount;
                 }
                 break;
         }
@@ -360,34 +360,34 @@ public class LivingEntity : MonoBehaviour, IDamageable
         switch (myRace)
         {  
             case MonsterRace.ANIMAL:
-                int beastCount = MixManager.Instance.MobCounts[55];
+                int beastCount = MixManager.Instance.MobCounts[Enums.S_2_Index];
                 if (beastCount > 1)
                 {
-                    bonus += (0.1f * beastCount);
+                    bonus += (Enums.STAR_6_2_DAMAGEBONUS * beastCount);
                 }
                 break;
             
             case MonsterRace.ELF:
-                int fourCount = MixManager.Instance.MobCounts[56];
-                if (fourCount > 1)
+                int elfCount = MixManager.Instance.MobCounts[Enums.S_3_Index];
+                if (elfCount > 1)
                 {
-                    bonus += (0.035f * fourCount);
+                    bonus += (0.035f * elfCount);
                 }
                 break;
             
             case MonsterRace.FOREST:
-                int greemCount = MixManager.Instance.MobCounts[57];
-                if (greemCount > 1)
+                int forestCount = MixManager.Instance.MobCounts[Enums.S_4_Index];
+                if (forestCount > 1)
                 {
-                    bonus += (0.035f * greemCount);
+                    bonus += (0.035f * forestCount);
                 }
                 break;
             
             case MonsterRace.MACHINE:
-                int machineCount = MixManager.Instance.MobCounts[59];
+                int machineCount = MixManager.Instance.MobCounts[Enums.S_6_Index];
                 if (machineCount > 1)
                 {
-                    bonus += (0.1f * machineCount);
+                    bonus += (Enums.STAR_6_6_DAMAGEBONUS * machineCount);
                 }
                 break;
         }
@@ -412,7 +412,7 @@ public class LivingEntity : MonoBehaviour, IDamageable
                 SkillTempCount = 3;
                 break;
             case PassiveType.K:
-                SkillTempCount = 1;
+                SkillTempCount = Enums.Passive_K_Count;
                 break;
         }
     }
@@ -464,8 +464,7 @@ public class LivingEntity : MonoBehaviour, IDamageable
         // 상처난 파티클 등장
         ParticleManager.Instance.SpawnHittedParticle(HitStandard.position);
         
-        var _damage = number;
-        DamageTextManager.Instance.SpawnDamageText(_damage, ReturnRandomHitPos(), type);
+        DamageTextManager.Instance.SpawnDamageText(number, ReturnRandomHitPos(), type);
         
         
         if (myRace.Equals(MonsterRace.BOSS))
@@ -525,12 +524,12 @@ public class LivingEntity : MonoBehaviour, IDamageable
 
     private void S_5_Callback(LivingEntity hittedMob,float getedDmg) // 전투 기계 콜백
     {
-        hittedMob.TakeDamage(this,getedDmg * 0.2f,2);
+        hittedMob.TakeDamage(this,getedDmg * Enums.Passive_M_ReturnDamageOffset,(int)DamageType.skill);
     }
 
     private void S_6_Callback() // 다크 기술자 콜백
     {
-        if (MixManager.Instance.MobCounts[59] >= 1)
+        if (MixManager.Instance.MobCounts[Enums.S_6_Index] >= 1)
         {
             if (myRace.Equals(MonsterRace.MACHINE))
             {
@@ -556,9 +555,9 @@ public class LivingEntity : MonoBehaviour, IDamageable
             {
                 for (int i = FightManager.Instance.bossMobList.Count - 1; i >= 0 ; i--)
                 {
-                    if (Vector2.Distance(myTransform.position, FightManager.Instance.bossMobList[i].myTransform.position) < 1)
+                    if (Vector2.Distance(myTransform.position, FightManager.Instance.bossMobList[i].myTransform.position) < Enums.Passive_G_Range)
                     {
-                        FightManager.Instance.bossMobList[i].TakeDamage(this,100,2);
+                        FightManager.Instance.bossMobList[i].TakeDamage(this,Enums.Passive_G_Damage,(int)DamageType.skill);
                     }
                 }
             }
@@ -567,7 +566,7 @@ public class LivingEntity : MonoBehaviour, IDamageable
                 if (SkillTempCount > 0)
                 {
                     SkillTempCount--;
-                    health = startHealth * 0.5f;
+                    health = startHealth * Enums.Passive_K_RecoveryOffset;
                     isAlive = true;
                     return;
                 }
@@ -694,7 +693,7 @@ public class LivingEntity : MonoBehaviour, IDamageable
         Distance = isRight ? myTransform.position.x - cX : cX - myTransform.position.x;
 
         var amount = Mathf.InverseLerp(0, cX, Distance);
-        myTransform.eulerAngles = new Vector3(0f, 0f,  isRight? -amount * 17.5f : amount * 17.5f);
+        myTransform.eulerAngles = new Vector3(0f, 0f,  isRight? -amount * Enums.MOB_ROTATION_MAX : amount * Enums.MOB_ROTATION_MAX);
 
         var value = -Mathf.RoundToInt(myTransform.position.y * 110);
         for (int p = 0; p < myPieces.Length; p++)
@@ -721,20 +720,20 @@ public class LivingEntity : MonoBehaviour, IDamageable
         {
             case 0:
                 if (state_usingSkill == true) return;
-                myAni.Play("attack");
+                myAni.Play(Enums.Animation_Attack);
                 break;
 
             case 1:
-                myAni.Play("skill");
+                myAni.Play(Enums.Animation_Skill);
                 break;
 
             case 2:
-                myAni.Play("dead");
+                myAni.Play(Enums.Animation_Dead);
                 break;
 
             case 3:
                 if (state_usingSkill == true || state_Attacking == true) return;
-                myAni.Play("idle");
+                myAni.Play(Enums.Animation_Idle);
                 break;
 
         }
@@ -742,14 +741,14 @@ public class LivingEntity : MonoBehaviour, IDamageable
 
     public void CheckAnimationState()
     {
-        state_usingSkill = myAni.GetCurrentAnimatorStateInfo(0).IsName("skill") ? true : false;
-        state_Attacking = myAni.GetCurrentAnimatorStateInfo(0).IsName("attack") ? true : false;
+        state_usingSkill = myAni.GetCurrentAnimatorStateInfo(0).IsName(Enums.Animation_Skill);
+        state_Attacking = myAni.GetCurrentAnimatorStateInfo(0).IsName(Enums.Animation_Attack);
 
     }
     
     public virtual void CheckAndCancleAnimation()
     {
-        if (!myAni.GetCurrentAnimatorStateInfo(0).IsName("idle"))
+        if (!myAni.GetCurrentAnimatorStateInfo(0).IsName(Enums.Animation_Idle))
         {
             PlayAnimation(3);
         }

@@ -33,29 +33,29 @@ public class MissileObject : MonoBehaviour {
         MissileManager.Instance.RemoveMissileOnList(this);
     }
 
-    public void Init(Vector2 myPos,LivingEntity StandardMob,LivingEntity TargetPos, float dmg) {
+    public void Init(Vector2 myPos,LivingEntity StandardMob,LivingEntity TargetMob, float dmg) {
         ShootedMob = StandardMob;
         myTransform.position = myPos;
 
         Damage = dmg;
-        target = TargetPos;
+        target = TargetMob;
 
-        targetPosition = new Vector2(TargetPos.HitStandard.position.x, TargetPos.HitStandard.position.y);
+        targetPosition = new Vector2(TargetMob.HitStandard.position.x, TargetMob.HitStandard.position.y);
 
         if (!AutoRotation) {
-            GameManager.SetRot(myBody, TargetPos.myTransform.position);
+            GameManager.SetRot(myBody, TargetMob.myTransform.position);
         }
     }
 
     void FixedUpdate() {
         if (AutoRotation) {
             myBody.Rotate(Vector3.forward * (RotSpeed * Time.fixedDeltaTime),Space.Self);
-        } else{ }
+        }
 
         if (Vector2.Distance(myTransform.position , targetPosition) < 0.75f) {
             Arrived();
         } else {
-            myTransform.position = Vector3.MoveTowards(myTransform.position, targetPosition, Time.fixedDeltaTime * 12f);
+            myTransform.position = Vector3.MoveTowards(myTransform.position, targetPosition, Time.fixedDeltaTime * Enums.MissileSpeed);
         }
     }
 
@@ -63,7 +63,7 @@ public class MissileObject : MonoBehaviour {
         SoundManager.Instacne.OnArrowArrived();
 
 		if (target.isAlive) {
-			target.TakeDamage(ShootedMob , Damage,isBossMissile ? 1 :0);
+			target.TakeDamage(ShootedMob , Damage,isBossMissile ? (int)DamageType.player : (int)DamageType.enemy);
 		}
 
         GameManager.SetDespawn(myTransform);

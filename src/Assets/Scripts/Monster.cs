@@ -69,11 +69,11 @@ public class Monster : LivingEntity
         
         if (myMoveType.Equals(MoveType.FLYING))
         {
-            myLocalHeadTransform = myTransform.Find("FlyingMobDefault").Find("LocalHead");
+            myLocalHeadTransform = myTransform.Find(Enums.FlyingMobTpName).Find(Enums.MyLocalHeadName);
         }
         else
         {
-            myLocalHeadTransform = myTransform.Find("LocalHead");
+            myLocalHeadTransform = myTransform.Find(Enums.MyLocalHeadName);
         }
         
         myAni = myLocalHeadTransform.GetComponent<Animator>();
@@ -138,7 +138,7 @@ public class Monster : LivingEntity
         ParticleManager.Instance.SpawnSmokeParticle(myLocalHeadTransform.position);
         
         DoScaling();
-        myTransform.localPosition = new Vector2(myTransform.localPosition.x, 1.25f * Random.Range(-1f, 1f));
+        myTransform.localPosition = new Vector2(myTransform.localPosition.x, Enums.MobsOffset_To_Head_Y * Random.Range(-1f, 1f));
         SettingRandomMove();
         SetOnSpawned();
         
@@ -253,7 +253,7 @@ public class Monster : LivingEntity
             }
             else
             {
-                TakeDamage(null, ReceivedPoisonDamage,2);
+                TakeDamage(null, ReceivedPoisonDamage,(int)DamageType.skill);
                 CurrentPoisonTick = PoisonTickMax;
             }
         }
@@ -301,7 +301,7 @@ public class Monster : LivingEntity
         if (myPassiveType.Equals(PassiveType.E))
         {
             SkillTempCount++;
-            if (SkillTempCount >= 5)
+            if (SkillTempCount >= Enums.Passive_E_MaxCount)
             {
                 damage *= 2;
                 SkillTempCount = 0;
@@ -310,9 +310,9 @@ public class Monster : LivingEntity
         else if (myPassiveType.Equals(PassiveType.F))
         {
             SkillTempCount++;
-            if (SkillTempCount >= 10)
+            if (SkillTempCount >= Enums.Passive_F_MaxCount)
             {
-                CurrentDamage = CurrentDamage * 1.1f; 
+                CurrentDamage = CurrentDamage * Enums.Passive_F_MultiplyOffset; 
                 SkillTempCount = 0;
             }
         }
@@ -335,7 +335,7 @@ public class Monster : LivingEntity
         }
         
         SoundManager.Instacne.OnMeleeHit();
-        targetMob.TakeDamage(this, dmg,0);
+        targetMob.TakeDamage(this, dmg,(int)DamageType.enemy);
     }
     
     private IEnumerator DelayShootMissile(float dmg)

@@ -68,13 +68,13 @@ public class DamageTextManager : MonoBehaviour {
 
         switch (index)
         {
-            case 0:
+            case (int)DamageType.enemy:
                 returnValue = dmgText_Enemy;
                 break;
-            case 1:
+            case (int)DamageType.player:
                 returnValue = dmgText_Player;
                 break;
-            case 2:
+            case (int)DamageType.skill:
                 returnValue = dmgText_Skill;
                 break;
         }

@@ -76,8 +76,7 @@ public class Enums:MonoBehaviour {
             temp2 -= 50;
             temp += .01f;
         }
-        float returnValue = .03f + (temp);
-        return returnValue;
+        return .03f + temp;
     }
 
     //헤드의 기본 y값

@@ -13,21 +13,19 @@ public class PlayerHead : MonoBehaviour {
         Vector2 tempPos = new Vector2((FightManager.Instance.StartFight ? targetX : myTransform.position.x), GameManager.GetCurrentY(myTransform, 0.3f));
         if (Vector2.Distance(myTransform.position, tempPos) >= 0.1f)
         {
-            float speed = (FightManager.Instance.StartFight ? 1 : 6);
+            float speed = (FightManager.Instance.StartFight ? Enums.HeadsMovsSpeed : 6);
             myTransform.position = Vector2.Lerp(myTransform.position, tempPos, Time.deltaTime * speed);
         }
     }
     public void SetX(float percentage)
     {
-        float newX = 0;
         if (percentage < 0.5f)
         {
-            newX = 3.5f - (0.75f*(1-percentage));
+            targetX = Enums.Character_HalfX - (Enums.Heads_Offset_OnPull*(1-percentage));
         }
         else
         {
-            newX = 3.5f + (2.5f * percentage);
+            targetX = Enums.Character_HalfX + (Enums.Heads_Offset_OnPush * percentage);
         }
-        targetX = newX;
     }
 }

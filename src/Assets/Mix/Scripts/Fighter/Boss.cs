@@ -19,7 +19,7 @@ public class Boss : LivingEntity
     void Awake() 
     {
         myTransform = transform;
-        myLocalHeadTransform = myTransform.Find("LocalHead");
+        myLocalHeadTransform = myTransform.Find(Enums.MyLocalHeadName);
         myAni = myLocalHeadTransform.GetComponent<Animator> ();
         if(myAttackType.Equals(AttackType.Missile))
         {
@@ -39,7 +39,7 @@ public class Boss : LivingEntity
         SturnObject.gameObject.SetActive (false);
         isAlive = true;
         myDefaultX = myTransform.position.x;
-        myTransform.localPosition = new Vector2 (myTransform.localPosition.x, 1.25f * UnityEngine.Random.Range (-1f, 1f));
+        myTransform.localPosition = new Vector2 (myTransform.localPosition.x, Enums.MobsOffset_To_Head_Y * UnityEngine.Random.Range (-1f, 1f));
         SettingRandomMove ();
         SetOnSpawned ();
         SetMyThunderDot (false); 
@@ -125,7 +125,7 @@ public class Boss : LivingEntity
                 CurrentPoisonTick -= Time.fixedDeltaTime * 1;
             else
             {
-                TakeDamage (null, ReceivedPoisonDamage, 2);
+                TakeDamage (null, ReceivedPoisonDamage, (int)DamageType.skill);
                 CurrentPoisonTick = PoisonTickMax;
             }
         }
@@ -226,9 +226,8 @@ public class Boss : LivingEntity
             CheckAndCancleAnimation ();
             return;
         }
-        float dmg = CurrentDamage + 0f;
         bool isMelee = myAttackType.Equals (AttackType.Melee);
-        StartCoroutine (isMelee ? "DelayHit" : "DelayShootMissile", dmg);
+        StartCoroutine (isMelee ? "DelayHit" : "DelayShootMissile", CurrentDamage);
     }
     private IEnumerator DelayHit(float dmg)
     {
@@ -239,7 +238,7 @@ public class Boss : LivingEntity
             PlayAnimation (3);
             yield break;
         }
-        targetMob.TakeDamage (this, dmg, 1);
+        targetMob.TakeDamage (this, dmg, (int)DamageType.player);
     }
     private IEnumerator DelayShootMissile(float dmg)
     {
