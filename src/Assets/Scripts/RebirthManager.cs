@@ -113,11 +113,11 @@ public class RebirthManager : MonoBehaviour
     int GetRewardDia(int currentStage)
     {
         
-        int controller = currentStage;
+        int remainingStage = currentStage;
         int mul = 0;
-        while (controller > 50)
+        while (remainingStage > 50)
         {
-            controller -= 50;
+            remainingStage -= 50;
             mul++;
         }
         return DataManager.CurrentStage * (10 + mul);
@@ -148,7 +148,7 @@ public class RebirthManager : MonoBehaviour
 
     public void CheckGetPotion()
     {
-        if(DataManager.Potion >= 5)
+        if(DataManager.Potion >= Enums.Rebirth_PotionCount)
         {
             ButtonGraphics[1].color = Button_SpecialRebirthColor;
             RebirthButtons[1].enabled = true;
@@ -222,7 +222,7 @@ public class RebirthManager : MonoBehaviour
             if (isSpecialRebirth)
             {
                 DataManager.SetDia(true,RewardDia * 2);
-                DataManager.SetPotion(false,5); 
+                DataManager.SetPotion(false,Enums.Rebirth_PotionCount); 
             }
             else
             {

@@ -87,15 +87,14 @@ public class Toggles : MonoBehaviour {
         this.tempIndex = i;
 		LastestSelectecIndex = i;
 
-        TogglePanels [i].DoActive(i.Equals(2) ? true : false,false);
+        TogglePanels [i].DoActive(i.Equals(2),false);
 		toggles[i].interactable = false;
 		toggles[i].image.sprite = toggleImages[0];
 		icons [i].color = FadeOutColor;
 
         buttonRects[i].DOKill(false);
         icons[i].rectTransform.DOKill(false);
-        var newSizeH = new Vector2(this.defaultX, ToggleEnableY);
-        buttonRects[i].DOSizeDelta(newSizeH, this.duration, false).SetEase(Ease.Linear);
+        buttonRects[i].DOSizeDelta(new Vector2(this.defaultX, ToggleEnableY), this.duration, false).SetEase(Ease.Linear);
         icons[i].rectTransform.DOAnchorPosY(IconEnableY,this.duration,false).SetEase(Ease.Linear);
 
 
@@ -137,8 +136,7 @@ public class Toggles : MonoBehaviour {
 			
             buttonRects[i].DOKill(false);
             icons[i].rectTransform.DOKill(false);
-            var newSizeH = new Vector2(this.defaultX, ToggleDisableY);
-            buttonRects[i].DOSizeDelta(newSizeH, this.duration, false).SetEase(Ease.Linear);
+            buttonRects[i].DOSizeDelta(new Vector2(this.defaultX, ToggleDisableY), this.duration, false).SetEase(Ease.Linear);
             icons[i].rectTransform.DOAnchorPosY(IconDisableY, this.duration, false).SetEase(Ease.Linear);
 
         }

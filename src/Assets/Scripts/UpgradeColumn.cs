@@ -14,8 +14,8 @@ public class UpgradeColumn : MonoBehaviour {
     public void Init(int lev, int Cost) {
         LevelText.text = string.Format("LV.{0}", lev);
         int val = (int)myType;
-        DamageText.text = string.Format("+{0}%", (Enums.RACE_UPGRADE_DAMAGEBONUS[val] * 100).ToString("N0"));
-        HPText.text = string.Format("+{0}%", (Enums.RACE_UPGRADE_HPBONUS[val] * 100).ToString("N0"));
+        DamageText.text = string.Format("+{0}%", (Enums.RACE_UPGRADE_DAMAGEBONUS[val] * Enums.DisplayPercentageMultiplePow).ToString("N0"));
+        HPText.text = string.Format("+{0}%", (Enums.RACE_UPGRADE_HPBONUS[val] * Enums.DisplayPercentageMultiplePow).ToString("N0"));
         CostText.text = string.Format("{0}", Cost);
     }
 

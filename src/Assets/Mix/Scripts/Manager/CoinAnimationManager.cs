@@ -80,27 +80,27 @@ public class CoinAnimationManager : MonoBehaviour {
         SoundManager.Instacne.OnGetCoin ();
         if (UIManager.Instance.PanelIsUp)
         {
-            DataManager.SetCoin (true, 12);
+            DataManager.SetCoin (true, Enums.Boss_RewardGold);
             BounceCoinImage ();
             return;
         }
         switch (ranCoinCount)
         {
             case 0:
-                ranCoinCount = 4;
+                ranCoinCount = Enums.Boss_DefaultCoinCount;
                 break;
             case 1:
-                ranCoinCount = 8;
+                ranCoinCount = Enums.Boss_MiddleBossCoinCount;
                 break;
             case 2:
-                ranCoinCount = 11;
+                ranCoinCount = Enums.Boss_BossCoinCount;
                 break;
             case 3:
-                ranCoinCount = 15;
+                ranCoinCount = Enums.Boss_BigBossCoinCount;
                 break;
 
         } 
-        int reward = 12;
+        int reward = Enums.Boss_RewardGold;
         Vector2 StartPos = returnViewPort(Camera.main.WorldToViewportPoint(startPos));
         Vector2 EndPos = returnViewPort(Camera.main.WorldToViewportPoint(GoldEndPos.position));
         if (DataManager.DOUBLECOIN)
@@ -129,8 +129,7 @@ public class CoinAnimationManager : MonoBehaviour {
         int tempCount = CurrentDiaPoolingCount;
         RectTransform rect = Dias [tempCount];
         rect.DOKill ();
-        Vector2 posshuffle = new Vector2 (startAnchorPos.x + Random.Range (-35f, 35f), startAnchorPos.y + Random.Range (-35f, 35f));
-        rect.anchoredPosition = posshuffle;
+        rect.anchoredPosition = new Vector2 (startAnchorPos.x + Random.Range (-35f, 35f), startAnchorPos.y + Random.Range (-35f, 35f));
         DiaImages [tempCount].enabled = true;
         rect.DOAnchorPos (endAnchorPos, .75f, false).SetEase (Ease.InBack).SetDelay (delaytime).OnComplete (delegate {
             DiaImages [tempCount].enabled = false;
@@ -146,15 +145,13 @@ public class CoinAnimationManager : MonoBehaviour {
     {
         float delaytime = Random.Range (0, .4f);
         int tempCount = CurrentGoldPoolingCount;
-        int rewardGold = reward;
         RectTransform rect = GoldCoins [tempCount];
         rect.DOKill ();
-        Vector2 posshuffle = new Vector2 (startAnchorPos.x + Random.Range (-35f, 35f), startAnchorPos.y + Random.Range (-35f, 35f));
-        rect.anchoredPosition = posshuffle;
+        rect.anchoredPosition = new Vector2 (startAnchorPos.x + Random.Range (-35f, 35f), startAnchorPos.y + Random.Range (-35f, 35f));
         GoldImages [tempCount].enabled = true;
         rect.DOAnchorPos (endAnchorPos, .75f, false).SetEase (Ease.InBack).SetDelay (delaytime).OnComplete (delegate {
             GoldImages [tempCount].enabled = false;
-            DataManager.SetCoin (true, rewardGold);
+            DataManager.SetCoin (true, reward);
             BounceCoinImage(); 
         });
 
@@ -180,7 +177,7 @@ public class CoinAnimationManager : MonoBehaviour {
     }
     public void SetInstanceGet()
     {
-        int reward = 12;
+        int reward = Enums.Boss_RewardGold;
         for (int i = 0; i < GoldCoins.Length; i++)
         {
             if (GoldImages [i].enabled)

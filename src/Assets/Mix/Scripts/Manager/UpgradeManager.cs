@@ -84,10 +84,8 @@ public class UpgradeManager : MonoBehaviour
 	/// </summary>
 	private void SetRaceUpgrades(int index)
 	{
-		float redDamageBonus = 0.1f*CurrentRaceLevels[index];
-		float redHpBonus = 0.1f*CurrentRaceLevels[index];
-		Enums.RACE_UPGRADE_DAMAGEBONUS[index] = redDamageBonus;
-		Enums.RACE_UPGRADE_HPBONUS[index] = redHpBonus;
+		Enums.RACE_UPGRADE_DAMAGEBONUS[index] = Enums.Upgrade_Race_AtkPow*CurrentRaceLevels[index];
+		Enums.RACE_UPGRADE_HPBONUS[index] = Enums.Upgrade_Race_HpPow*CurrentRaceLevels[index];
 	}
     public void OnPurchaseRaceUpgrades(int index)
     {
@@ -105,7 +103,7 @@ public class UpgradeManager : MonoBehaviour
         SoundManager.Instacne.UI_Button();
         DataManager.SetCoin(false, CurrentRaceCosts[index]);
         CurrentRaceLevels[index]++;
-        CurrentRaceCosts[index] = 1000+1000*CurrentRaceLevels[index];
+        CurrentRaceCosts[index] = Enums.Upgrade_Race_Pow+Enums.Upgrade_Race_Pow*CurrentRaceLevels[index];
         ObscuredPrefs.SetInt(DB_RaceLevels+index, CurrentRaceLevels[index]);
         SetRaceUpgrades(index);
         DoUpgradeAnimation(index);
@@ -137,7 +135,7 @@ public class UpgradeManager : MonoBehaviour
 	{
 		for (int i = 0; i < CurrentRaceLevels.Length; i++)
 		{
-			CurrentRaceCosts[i] = 1000+1000*CurrentRaceLevels[i];
+			CurrentRaceCosts[i] = Enums.Upgrade_Race_Pow+Enums.Upgrade_Race_Pow*CurrentRaceLevels[i];
 		}
 	}
 

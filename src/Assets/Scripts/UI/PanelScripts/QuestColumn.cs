@@ -135,8 +135,7 @@ public class QuestColumn : MonoBehaviour
         {
             return;
         }
-        float percentage = CurrentRewardTime / RewardTime;
-        ProgressImage.fillAmount = 1.0f - percentage;
+        ProgressImage.fillAmount = 1.0f - CurrentRewardTime / RewardTime;
         SetTimer(CurrentRewardTime);
     }
 

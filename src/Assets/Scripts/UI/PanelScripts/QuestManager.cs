@@ -23,24 +23,23 @@ public class QuestManager : MonoBehaviour
 
         for (int i = 0; i < QuestInfos.Length; i++)
         {
-            Vector3 re = new Vector3(5.0f, -sum, 0);
-            GameObject obj = (GameObject)Instantiate(ColumnObject.gameObject, Vector3.zero, Quaternion.identity);
-            QuestColumn pr = obj.GetComponent<QuestColumn>();
-            pr.myRect.SetParent(ColumnParent);
-            pr.transform.localScale = Vector3.one;
+            Vector3 position = new Vector3(5.0f, -sum, 0);
+            GameObject obj = Instantiate(ColumnObject.gameObject, Vector3.zero, Quaternion.identity);
+            QuestColumn column = obj.GetComponent<QuestColumn>();
+            column.myRect.SetParent(ColumnParent);
+            column.transform.localScale = Vector3.one;
 
-            pr.ParentTap = this;
-            pr.myRect.anchoredPosition3D = re;
+            column.ParentTap = this;
+            column.myRect.anchoredPosition3D = position;
 
-            QuestInformation t = QuestInfos[i];
-            pr.Init(i, t.QuestName, t.RewardTime, t.isOpen, t.RewardDia, t.RewardGold, t.OpenCost);
-            Columns.Add(pr);
+            QuestInformation info = QuestInfos[i];
+            column.Init(i, info.QuestName, info.RewardTime, info.isOpen, info.RewardDia, info.RewardGold, info.OpenCost);
+            Columns.Add(column);
 
             sum += Distance + Spacing;
         }
 
-        float total = Distance + Spacing;
-        Grid.sizeDelta = new Vector2(Grid.sizeDelta.x, total * (Columns.Count - 4));
+        Grid.sizeDelta = new Vector2(Grid.sizeDelta.x, (Distance + Spacing) * (Columns.Count - 4));
 
     }
 
