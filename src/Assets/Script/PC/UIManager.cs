@@ -129,14 +129,14 @@ public class UIManager : MonoBehaviour
         {
             userSkillsBox[i].myRect.gameObject.SetActive(false);
         }
-        UserSkills T = userSkillsBox[index];
-        RectTransform TR = T.TopImage.rectTransform;
-        RectTransform BR = T.BottomImage.rectTransform;
-        RectTransform Totem = T.TotemImage;
+        UserSkills skillBox = userSkillsBox[index];
+        RectTransform TR = skillBox.TopImage.rectTransform;
+        RectTransform BR = skillBox.BottomImage.rectTransform;
+        RectTransform Totem = skillBox.TotemImage;
         TR.DOKill();
         BR.DOKill();
         Totem.DOKill();
-        T.myRect.gameObject.SetActive(true);
+        skillBox.myRect.gameObject.SetActive(true);
         TR.anchoredPosition = new Vector2(LeftMax, TR.anchoredPosition.y);
         BR.anchoredPosition = new Vector2(RightMax, BR.anchoredPosition.y);
         Totem.anchoredPosition = new Vector2(Totem.anchoredPosition.x, TotemStart);
@@ -146,7 +146,7 @@ public class UIManager : MonoBehaviour
 
         });
 
-        if (index.Equals(1))
+        if (index.Equals((int)UserSkillType.HEAL))
         {
             ParticleManager.Instance.Particle_OnUsedTotem(SkillSpawnPos, 1);
             UserSkill_2_DoHealAll();
@@ -160,18 +160,18 @@ public class UIManager : MonoBehaviour
             SoundManager.Instacne.UserSkill_WadUp();
             switch (index)
             {
-                case 0:
+                case (int)UserSkillType.ATKALL:
                     Vector2 pos = FightManager.Instance.BossHeadObj.myTransform.position;
                     ParticleManager.Instance.Particle_OnUsedTotem(pos, 0);
                     ParticleManager.Instance.SpawnSkillP_8_Poof(pos);
                     UserSkill_1_DoAttackAll();
                     break;
-                case 1:
+                case (int)UserSkillType.HEAL:
                     break;
-                case 2:
+                case (int)UserSkillType.BUFF_ATK:
                     UserSkill_3_GetBuffAtk();
                     break;
-                case 3:
+                case (int)UserSkillType.BUFF_SPD:
                     UserSkill_4_GetBuffSpd();
                     break;
                 default:
@@ -179,7 +179,7 @@ public class UIManager : MonoBehaviour
             }
             Totem.DOAnchorPosY(TotemUpEnd, 0.4f).SetDelay(0.05f).SetEase(Ease.InBack).OnComplete(delegate
             {
-                T.myRect.gameObject.SetActive(false);
+                skillBox.myRect.gameObject.SetActive(false);
             });
         });
        
@@ -195,12 +195,12 @@ public class UIManager : MonoBehaviour
     }
     float UserSkill_1_SkillDamage()
     {
-        float i = 0;
+        float totalDamage = 0;
         for (int index = 0; index < MixManager.Instance.CurrentSpawnedMonster.Count; index++)
         {
-            i += MixManager.Instance.CurrentSpawnedMonster[index].CurrentDamage;
+            totalDamage += MixManager.Instance.CurrentSpawnedMonster[index].CurrentDamage;
         }
-        return i * 0.8f;
+        return totalDamage * 0.8f;
     }
     void UserSkill_1_DoAttackAll()
     {
@@ -208,7 +208,7 @@ public class UIManager : MonoBehaviour
         LivingEntity randomMonster = FightManager.Instance.GetRandomMonster().GetComponent<LivingEntity>();
         for (int i = FightManager.Instance.bossMobList.Count - 1; i >= 0; i--)
         {
-            FightManager.Instance.bossMobList[i].TakeDamage(randomMonster, UserSkill_1_SkillDamage(), 2);
+            FightManager.Instance.bossMobList[i].TakeDamage(randomMonster, UserSkill_1_SkillDamage(), (int)DamageType.skill);
         }
     }
     void UserSkill_2_DoHealAll()
@@ -259,8 +259,7 @@ public class UIManager : MonoBehaviour
     {
         if (!index.Equals(0))
         {
-            bool IsPlus = index.Equals(1) ? true : false;
-            DoAnimationText(CoinText, IsPlus);
+            DoAnimationText(CoinText, index.Equals(1));
         }
         CoinText.text = string.Format("{0}", DataManager.GOLD);
     }
@@ -268,8 +267,7 @@ public class UIManager : MonoBehaviour
     {
         if (!index.Equals(0))
         {
-            bool IsPlus = index.Equals(1) ? true : false;
-            DoAnimationText(DiaText, IsPlus);
+            DoAnimationText(DiaText, index.Equals(1));
         }
 
         DiaText.text = string.Format("{0}", DataManager.Diamonds);
@@ -278,8 +276,7 @@ public class UIManager : MonoBehaviour
     {
         if (!index.Equals(0))
         {
-            bool IsPlus = index.Equals(1) ? true : false;
-            DoAnimationText(PotionText, IsPlus);
+            DoAnimationText(PotionText, index.Equals(1));
         }
 
         PotionText.text = string.Format("{0}", DataManager.Potion);
@@ -298,12 +295,12 @@ public class UIManager : MonoBehaviour
         SupplyText.DOKill();
         SupplyText.color = Color.white;
         SupplyText.fontSize = DefaultSupplyFontSize;
-        int endY = DefaultSupplyFontSize + FontOffset;
+        int endFontSize = DefaultSupplyFontSize + FontOffset;
         SupplyText.DOColor(Color.green, InvideDuration).SetLoops(2, LoopType.Yoyo).SetUpdate(true);
         DOTween.To(
         () => SupplyText.fontSize,
         x => SupplyText.fontSize = x,
-        endY,
+        endFontSize,
         InvideHalfDuration).SetUpdate(true).OnComplete(delegate
         {
             DOTween.To(
@@ -323,12 +320,12 @@ public class UIManager : MonoBehaviour
         SupplyText.fontSize = DefaultSupplyFontSize;
         SoundManager.Instacne.OnDenied();
 
-        int endY = DefaultSupplyFontSize + FontOffset;
+        int endFontSize = DefaultSupplyFontSize + FontOffset;
         SupplyText.DOColor(col, duration).SetLoops(2, LoopType.Yoyo);
         DOTween.To(
         () => SupplyText.fontSize,
         x => SupplyText.fontSize = x,
-        endY,
+        endFontSize,
         halfDuration).OnComplete(delegate
         {
             DOTween.To(
@@ -345,12 +342,12 @@ public class UIManager : MonoBehaviour
         CoinText.fontSize = DefaultCoinFontSize;
         SoundManager.Instacne.OnDenied();
 
-        int endY = DefaultCoinFontSize + FontOffset;
+        int endFontSize = DefaultCoinFontSize + FontOffset;
         CoinText.DOColor(Color.red, duration).SetLoops(2, LoopType.Yoyo);
         DOTween.To(
         () => CoinText.fontSize,
         x => CoinText.fontSize = x,
-        endY,
+        endFontSize,
         halfDuration).OnComplete(delegate
         {
             DOTween.To(
@@ -367,12 +364,12 @@ public class UIManager : MonoBehaviour
         DiaText.fontSize = DefaultDiaFontSize;
         SoundManager.Instacne.OnDenied();
 
-        int endY = DefaultDiaFontSize + FontOffset;
+        int endFontSize = DefaultDiaFontSize + FontOffset;
         DiaText.DOColor(Color.red, duration).SetLoops(2, LoopType.Yoyo);
         DOTween.To(
         () => DiaText.fontSize,
         x => DiaText.fontSize = x,
-        endY,
+        endFontSize,
         halfDuration).OnComplete(delegate
         {
             DOTween.To(
@@ -389,12 +386,12 @@ public class UIManager : MonoBehaviour
         PotionText.fontSize = DefaultPotionFontSize;
         SoundManager.Instacne.OnDenied();
 
-        int endY = DefaultPotionFontSize + FontOffset;
+        int endFontSize = DefaultPotionFontSize + FontOffset;
         PotionText.DOColor(Color.red, duration).SetLoops(2, LoopType.Yoyo);
         DOTween.To(
         () => PotionText.fontSize,
         x => PotionText.fontSize = x,
-        endY,
+        endFontSize,
         halfDuration).OnComplete(delegate
         {
             DOTween.To(
@@ -473,7 +470,7 @@ public class UIManager : MonoBehaviour
     int GetGoldCost(int i)
     {
         int cost = 0;
-        if (i.Equals(0)) cost = 1000;
+        if (i.Equals(0)) cost = Enums.DefaultGachaCost;
         else cost = UpgradeManager.Instance.CurrentRaceCosts[i - 1];
         return cost;
     }
@@ -491,7 +488,7 @@ public class UIManager : MonoBehaviour
         {
             if (DataManager.PACKAGE_2) { locktru = false; }
             btnMenu.CostText.text = DataManager.PACKAGE_2 ? "售罄" : GetDiaCost(index).ToString();
-            btnMenu.IconImage.enabled = DataManager.PACKAGE_2 ? false : true;
+            btnMenu.IconImage.enabled = !DataManager.PACKAGE_2;
             btnMenu.IconImage.color = DataManager.PACKAGE_2 ? Color.white : locktru ? Color.white : TextDisableColor;
             btnMenu.CostText.rectTransform.DOAnchorPosX(DataManager.PACKAGE_2 ? 390 : 463, 0);
         }
@@ -499,7 +496,7 @@ public class UIManager : MonoBehaviour
         {
             if (DataManager.PACKAGE_3) { locktru = false; }
             btnMenu.CostText.text = DataManager.PACKAGE_3 ? "售罄" : GetDiaCost(index).ToString();
-            btnMenu.IconImage.enabled = DataManager.PACKAGE_3 ? false : true;
+            btnMenu.IconImage.enabled = !DataManager.PACKAGE_3;
             btnMenu.IconImage.color = DataManager.PACKAGE_3 ? Color.white : locktru ? Color.white : TextDisableColor;
             btnMenu.CostText.rectTransform.DOAnchorPosX(DataManager.PACKAGE_3 ? 390 : 463, 0);
         }
