@@ -125,7 +125,7 @@ public class MixManager : MonoBehaviour {
     /// </summary>
     public void SpawnCombineAmeba(int index)
     {
-        int idx = index - 6;
+        int idx = index - Enums.MinusLevel1MobsIndex;
         Transform tp = Mobs[idx];
         Monster mob = tp.GetComponent<Monster>();
         bool isFlyingMob = mob.myMoveType.Equals(MoveType.FLYING) || mob.myAttackType.Equals(AttackType.Missile);
@@ -143,9 +143,9 @@ public class MixManager : MonoBehaviour {
     {
         CheckGetNewChr(index);
 
-        bool isGridPd = index < 6;
-        int idx = index - 6;
-        Transform tp = isGridPd ? E_ClassMobs[index] : Mobs[idx];
+        bool isEClassMob = index < Enums.MinusLevel1MobsIndex;
+        int idx = index - Enums.MinusLevel1MobsIndex;
+        Transform tp = isEClassMob ? E_ClassMobs[index] : Mobs[idx];
         Monster mob = tp.GetComponent<Monster>();
         bool isFlyingMob = mob.myMoveType.Equals(MoveType.FLYING) || mob.myAttackType.Equals(AttackType.Missile);
 
@@ -157,14 +157,14 @@ public class MixManager : MonoBehaviour {
     /// </summary>
     public void SpawnFromDB(int index)
     {
-        bool isGridPd = index < 6;
-        int idx = index - 6;
-        Transform tp = isGridPd ? E_ClassMobs[index] : Mobs[idx];
+        bool isEClassMob = index < Enums.MinusLevel1MobsIndex;
+        int idx = index - Enums.MinusLevel1MobsIndex;
+        Transform tp = isEClassMob ? E_ClassMobs[index] : Mobs[idx];
 
         Monster mob = tp.GetComponent<Monster>();
         bool isFlyingMob = mob.myMoveType.Equals(MoveType.FLYING) || mob.myAttackType.Equals(AttackType.Missile);
 
-        EZ_Pooling.EZ_PoolManager.Spawn(tp, (Vector2)returnRanSpawnPos(isFlyingMob), Quaternion.identity);
+        EZ_Pooling.EZ_PoolManager.Spawn(tp, returnRanSpawnPos(isFlyingMob), Quaternion.identity);
         MixDragHandler.Instance.SpawnGridBoxes();
         Instance.GetSetMonsterRaceCounts();
     }
@@ -177,9 +177,8 @@ public class MixManager : MonoBehaviour {
         float posX =isFlyingMob ? target.position.x - RanRange : target.position.x + RanRange;
         float posY = target.position.y;
         Vector2 posXY = new Vector2(posX, posY);
-        Vector2 returnVec = new Vector2(posXY.x, GameManager.GetMaxY(posXY));
 
-        return returnVec;
+        return new Vector2(posXY.x, GameManager.GetMaxY(posXY));
     }
 
     /// <summary>
@@ -345,13 +344,13 @@ public class MixManager : MonoBehaviour {
     /// </summary>
     public Monster ReturnCorrectMob(int index)
     {
-        if (index < 6)
+        if (index < Enums.MinusLevel1MobsIndex)
         {
             return E_ClassMobs[index].GetComponent<Monster>();
         }
         else
         {
-            int idx = index - 6;
+            int idx = index - Enums.MinusLevel1MobsIndex;
             return Mobs[idx].GetComponent<Monster>();
 
         }

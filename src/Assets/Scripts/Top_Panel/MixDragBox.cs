@@ -200,7 +200,7 @@ public class MixDragBox : MonoBehaviour, IEventSystemHandler, IDragHandler, IBeg
             MixDragHandler.Instance.FindAndSpark(MixManager.Instance.LastestCombineIndex);
             if (!TutorialManager.Instance.CompleteTutorial)
             {
-                TutorialManager.Instance.DoTutorial(3);
+                TutorialManager.Instance.DoTutorial((int)TutorialSteps.STEP_3);
             }
         }
 
@@ -213,8 +213,7 @@ public class MixDragBox : MonoBehaviour, IEventSystemHandler, IDragHandler, IBeg
         Vector3 pos = eventDataPos;
         pos.z = 100F;
         Vector2 ray = MixDragHandler.Instance.UICamera.ScreenToWorldPoint(pos);
-        RaycastHit2D tempst = Physics2D.Raycast(ray, Vector3.forward * 100, Mathf.Infinity, dragLayer);
-        return tempst;
+        return Physics2D.Raycast(ray, Vector3.forward * 100, Mathf.Infinity, dragLayer);
     }
 
     private void DoRealease()
@@ -231,13 +230,13 @@ public class MixDragBox : MonoBehaviour, IEventSystemHandler, IDragHandler, IBeg
     {
         int tempA = boxA.ConnectedMob.GetMyRaceIndex();
         int tempB = boxB.ConnectedMob.GetMyRaceIndex();
-        return tempA.Equals(tempB) ? true : false;
+        return tempA.Equals(tempB);
     }
 
     private bool CheckStarCount(MixDragBox boxA, MixDragBox boxB)
     {
         int tempA = boxA.ConnectedMob.myStarLevel;
         int tempB = boxB.ConnectedMob.myStarLevel;
-        return tempA.Equals(tempB) ? true : false;
+        return tempA.Equals(tempB);
     }
 }

@@ -80,26 +80,26 @@ public class MixDragHandler : MonoBehaviour
     public void CheckAndSetBigGridY()
     {
         //몬스터 종류 숫자
-        int[] iterNum = new int[6];
+        int[] raceCounts = new int[6];
         for (int i = 0; i < MixManager.Instance.CurrentSpawnedMonster.Count; i++)
         {
-            iterNum[MixManager.Instance.CurrentSpawnedMonster[i].GetMyRaceIndex()]++;
+            raceCounts[MixManager.Instance.CurrentSpawnedMonster[i].GetMyRaceIndex()]++;
         }
 
         //0 레드 1 옐 2 그 3 준 4 퍼 5 블
         //가장 많은 숫자
-        int maxIter = 0;
-        int tarIter = 6;
-        for (int i = 0; i < iterNum.Length; i++)
+        int maxRaceCount = 0;
+        int scrollThreshold = 6;
+        for (int i = 0; i < raceCounts.Length; i++)
         {
-            if (iterNum[i] > maxIter)
+            if (raceCounts[i] > maxRaceCount)
             {
-                maxIter = iterNum[i];
+                maxRaceCount = raceCounts[i];
             }
         }
 
         //6마리 초과 스크롤
-        bool scrollEnable = maxIter > tarIter;
+        bool scrollEnable = maxRaceCount > scrollThreshold;
 
         if (TopBoxEnable)
         {
@@ -114,14 +114,14 @@ public class MixDragHandler : MonoBehaviour
             HandleImage.enabled = false;
         }
         bigGridRectTransform.sizeDelta = new Vector2(bigGridRectTransform.sizeDelta.x,
-            scrollEnable ? 100 + 190 * maxIter : 0);
+            scrollEnable ? 100 + 190 * maxRaceCount : 0);
     }
 
     public void DoTopBoxEnable()
     {
         if (!TutorialManager.Instance.CompleteTutorial)
         {
-            TutorialManager.Instance.DoTutorial(2);
+            TutorialManager.Instance.DoTutorial((int)TutorialSteps.STEP_2);
         }
         TopBoxEnable = true;
         CheckAndSetBigGridY();
@@ -226,16 +226,16 @@ public class MixDragHandler : MonoBehaviour
         if (currentObjectCount < targetObjectCount)
         {
             //부족한 오브젝트를 재활용
-            int failCounter = 0;
+            int reusedCount = 0;
             for (int i = 0; i < currentObjectCount; i++)
             {
                 SetOnGridBoxParent(PoolingBoxList[i],
                     MixManager.Instance.CurrentSpawnedMonster[k]);
                 k++;
-                failCounter++;
+                reusedCount++;
             }
             //부족한 사칙 생성
-            for (int i = failCounter; i < targetObjectCount; i++)
+            for (int i = reusedCount; i < targetObjectCount; i++)
             {
                 InstantiateGridBox(
                     MixManager.Instance.CurrentSpawnedMonster[k]);
@@ -297,14 +297,14 @@ public class MixDragHandler : MonoBehaviour
     public void SetOnGridBoxParent(MixDragBox box, Monster mob)
     {
         Transform target = returnCorrectGridByType((int)mob.myRace);
-        int bigIndex = target.childCount;
+        int localIndex = target.childCount;
         box.isWorking = true;
         box.myTransform.SetParent(target);
         box.myTransform.localScale = Vector3.one;
         box.name = "BOX___" + CurrentInfoBoxList.Count.ToString();
-        box.Init(mob, bigIndex.Equals(0), bigIndex);
+        box.Init(mob, localIndex.Equals(0), localIndex);
 
-        Vector3 tabv3 = new Vector3(0, bigIndex * (TopBoxEnable ? -SpacingYMixPanelEanble : -SpacingY), 0);
+        Vector3 tabv3 = new Vector3(0, localIndex * (TopBoxEnable ? -SpacingYMixPanelEanble : -SpacingY), 0);
         box.myRect.anchoredPosition3D = tabv3;
         box.MyTargetVector = tabv3;
         box.myTransform.SetAsFirstSibling();

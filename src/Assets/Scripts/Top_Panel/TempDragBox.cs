@@ -34,7 +34,7 @@ public class TempDragBox : MonoBehaviour
 
     public void DoMove(Vector2 inputPos)
     {
-        var v1 = myCam.ScreenToViewportPoint(inputPos);
-        myRect.anchoredPosition = new Vector2(v1.x * GameManager.CanvasWidth, v1.y * GameManager.CanvasHeight);
+        var viewportPos = myCam.ScreenToViewportPoint(inputPos);
+        myRect.anchoredPosition = new Vector2(viewportPos.x * GameManager.CanvasWidth, viewportPos.y * GameManager.CanvasHeight);
     }
 }
