@@ -79,11 +79,11 @@ public class CharacterInformationPanel : MonoBehaviour {
         NameText.text = mob.myName;
         AtkText.text = string.Format("{0}", mob.startDamage);
         HPText.text = string.Format("{0}", mob.startHealth);
-        SpdText.text = string.Format("{0}%", (mob.AttackSpeed * 100.0f).ToString());
+        SpdText.text = string.Format("{0}%", (mob.AttackSpeed * Enums.DisplayPercentageMultiplePow).ToString());
         
-        bool HasAc = mob.mySkillType.Equals(MobSkillType.NONE) ? false : true;
-        bool HasPa = mob.myPassiveType.Equals(PassiveType.NONE) ? false : true;
-        bool HasSubPa = mob.mySubPassiveType.Equals(SubPassiveType.NONE) ? false : true;
+        bool HasAc = !mob.mySkillType.Equals(MobSkillType.NONE);
+        bool HasPa = !mob.myPassiveType.Equals(PassiveType.NONE);
+        bool HasSubPa = !mob.mySubPassiveType.Equals(SubPassiveType.NONE);
         
         SetSkill1(HasAc, HasAc ? (int)mob.mySkillType - 1 : 0);
         SetSkill2(HasPa, HasPa ? (int)mob.myPassiveType - 1 : 0);
@@ -105,7 +105,7 @@ public class CharacterInformationPanel : MonoBehaviour {
     private void SetCharacterOn(int index)
     {
         for( int i = 0; i < ChracterList.Length; i++)
-            ChracterList[i].gameObject.SetActive(i.Equals(index) ? true : false);
+            ChracterList[i].gameObject.SetActive(i.Equals(index));
     }
     private void SetAllCharacterOff()
     {

@@ -57,8 +57,7 @@ public class GetNewCharacterPanel : MonoBehaviour {
 
         for (int i = 0; i < GetNewChrList.Length; i++)
         {
-            bool qu = i.Equals(index);
-            if (qu)
+            if (i.Equals(index))
             {
                 if (!GetNewChrList[i].gameObject.activeInHierarchy)
                 {

@@ -12,8 +12,7 @@ public class CharacterSelectionManager : MonoBehaviour
 
     public void SetOnCharacterInformationPanel(int index)
     {
-        Monster targ = MixManager.Instance.ReturnCorrectMob(index);
-        chrInfoPanel.DoActive(targ);
+        chrInfoPanel.DoActive(MixManager.Instance.ReturnCorrectMob(index));
     }
 
     public void SetOffCharacterInformationPanel()

@@ -161,20 +161,19 @@ public class DictionaryManager : MonoBehaviour
     public void SetIcons(bool thisPanel, int index)
     {
         Sprite[] sprs = spritesDeck[index];
-        int[] raceIndex = indexesDeck[index];
+        int[] typeIndexes = indexesDeck[index];
         for (int i = 0; i < MobIcons.Length; i++)
         {
             MobIcons[i].sprite = sprs[i];
-            bool b = ObscuredPrefs.GetBool("CHR" + raceIndex[i], false);
-            MobIcons[i].color = b ? IconColorEnable : IconColorDisable;
-            BoxScripts[i].myIndex = raceIndex[i];
+            MobIcons[i].color = ObscuredPrefs.GetBool("CHR" + typeIndexes[i], false) ? IconColorEnable : IconColorDisable;
+            BoxScripts[i].myIndex = typeIndexes[i];
             if (!thisPanel)
             {
                 RaceNewImages[i].gameObject.SetActive(false);
             }
             else
             {
-                if (raceIndex[i].Equals(SavedLastestNewImageIndex))
+                if (typeIndexes[i].Equals(SavedLastestNewImageIndex))
                 {
                     RaceNewImages[i].gameObject.SetActive(true);
                 }
@@ -186,7 +185,7 @@ public class DictionaryManager : MonoBehaviour
         }
     }
 
-    public void SetNewIcon(bool tru, int raceIndex)
+    public void SetNewIcon(bool tru, int typeIndex)
     {
         NewIcon.gameObject.SetActive(tru);
         if (tru)
@@ -197,7 +196,7 @@ public class DictionaryManager : MonoBehaviour
               {
                   NewIcon.transform.DOScale(Vector3.one, 0.3f).SetUpdate(true);
               });
-            SetLastestRaceNewImage(raceIndex);
+            SetLastestRaceNewImage(typeIndex);
         }
     }
 
@@ -242,12 +241,12 @@ public class DictionaryManager : MonoBehaviour
 
     public void SetSupplyText()
     {
-        int iter = 0;
+        int unlockedCount = 0;
         int monNumber = 60;
         for (int i = 0; i < monNumber; i++)
         {
-            iter += ObscuredPrefs.GetBool("CHR" + i, false) ? 1 : 0;
+            unlockedCount += ObscuredPrefs.GetBool("CHR" + i, false) ? 1 : 0;
         }
-        SupplyText.text = string.Format("{0} / 60", iter);
+        SupplyText.text = string.Format("{0} / 60", unlockedCount);
     }
 }
