@@ -55,9 +55,9 @@ public class TotemColumn : MonoBehaviour {
                 if (GoldTime >= MinusMax) { GoldTime = MinusMax; }
 
                 float GoldResultTime = DefaultMaxTime - GoldTime;
-                int GoldCost = GoldLev * 1000;
+                int GoldReward = GoldLev * 1000;
 
-                returnTxt = GoldLev.Equals(0) ? string.Empty : string.Format("{0}s\t\t{1} GOLD", GoldResultTime.ToString("N1"), GoldCost);
+                returnTxt = GoldLev.Equals(0) ? string.Empty : string.Format("{0}s\t\t{1} GOLD", GoldResultTime.ToString("N1"), GoldReward);
                 break;
             case myTotemColumnType.DIA:
                 int DiaLev = DataManager.DiaArtiLevel;
@@ -66,46 +66,46 @@ public class TotemColumn : MonoBehaviour {
                 if (DiaTime >= MinusMax) { DiaTime = MinusMax; }
 
                 float DiaResultTime = DefaultMaxTime - DiaTime;
-                int DiaCost = DiaLev;
+                int DiaReward = DiaLev;
 
-                returnTxt = DiaLev.Equals(0) ? string.Empty : string.Format("{0}s\t\t{1} DIAMOND", DiaResultTime.ToString("N1"), DiaCost);
+                returnTxt = DiaLev.Equals(0) ? string.Empty : string.Format("{0}s\t\t{1} DIAMOND", DiaResultTime.ToString("N1"), DiaReward);
                 break;
 
             case myTotemColumnType.RED_ATTACK:
-                returnTxt = string.Format("+{0}%", (Enums.RACE_DAMAGEBONUS[0] * 100).ToString("N0"));
+                returnTxt = string.Format("+{0}%", (Enums.RACE_DAMAGEBONUS[0] * Enums.DisplayPercentageMultiplePow).ToString("N0"));
                 break;
             case myTotemColumnType.RED_HP:
-                returnTxt = string.Format("+{0}%", (Enums.RACE_HPBONUS[0] * 100).ToString("N0"));
+                returnTxt = string.Format("+{0}%", (Enums.RACE_HPBONUS[0] * Enums.DisplayPercentageMultiplePow).ToString("N0"));
                 break;
             case myTotemColumnType.YELLOW_ATTACK:
-                returnTxt = string.Format("+{0}%", (Enums.RACE_DAMAGEBONUS[1] * 100).ToString("N0"));
+                returnTxt = string.Format("+{0}%", (Enums.RACE_DAMAGEBONUS[1] * Enums.DisplayPercentageMultiplePow).ToString("N0"));
                 break;
             case myTotemColumnType.YELLOW_HP:
-                returnTxt = string.Format("+{0}%", (Enums.RACE_HPBONUS[1] * 100).ToString("N0"));
+                returnTxt = string.Format("+{0}%", (Enums.RACE_HPBONUS[1] * Enums.DisplayPercentageMultiplePow).ToString("N0"));
                 break;
             case myTotemColumnType.GREEN_ATTACK:
-                returnTxt = string.Format("+{0}%", (Enums.RACE_DAMAGEBONUS[2] * 100).ToString("N0"));
+                returnTxt = string.Format("+{0}%", (Enums.RACE_DAMAGEBONUS[2] * Enums.DisplayPercentageMultiplePow).ToString("N0"));
                 break;
             case myTotemColumnType.GREEN_HP:
-                returnTxt = string.Format("+{0}%", (Enums.RACE_HPBONUS[2] * 100).ToString("N0"));
+                returnTxt = string.Format("+{0}%", (Enums.RACE_HPBONUS[2] * Enums.DisplayPercentageMultiplePow).ToString("N0"));
                 break;
             case myTotemColumnType.BROWN_ATTACK:
-                returnTxt = string.Format("+{0}%", (Enums.RACE_DAMAGEBONUS[3] * 100).ToString("N0"));
+                returnTxt = string.Format("+{0}%", (Enums.RACE_DAMAGEBONUS[3] * Enums.DisplayPercentageMultiplePow).ToString("N0"));
                 break;
             case myTotemColumnType.BROWN_HP:
-                returnTxt = string.Format("+{0}%", (Enums.RACE_HPBONUS[3] * 100).ToString("N0"));
+                returnTxt = string.Format("+{0}%", (Enums.RACE_HPBONUS[3] * Enums.DisplayPercentageMultiplePow).ToString("N0"));
                 break;
             case myTotemColumnType.PURPLE_ATTACK:
-                returnTxt = string.Format("+{0}%", (Enums.RACE_DAMAGEBONUS[4] * 100).ToString("N0"));
+                returnTxt = string.Format("+{0}%", (Enums.RACE_DAMAGEBONUS[4] * Enums.DisplayPercentageMultiplePow).ToString("N0"));
                 break;
             case myTotemColumnType.PURPLE_HP:
-                returnTxt = string.Format("+{0}%", (Enums.RACE_HPBONUS[4] * 100).ToString("N0"));
+                returnTxt = string.Format("+{0}%", (Enums.RACE_HPBONUS[4] * Enums.DisplayPercentageMultiplePow).ToString("N0"));
                 break;
             case myTotemColumnType.BLUE_ATTACK:
-                returnTxt = string.Format("+{0}%", (Enums.RACE_DAMAGEBONUS[5] * 100).ToString("N0"));
+                returnTxt = string.Format("+{0}%", (Enums.RACE_DAMAGEBONUS[5] * Enums.DisplayPercentageMultiplePow).ToString("N0"));
                 break;
             case myTotemColumnType.BLUE_HP:
-                returnTxt = string.Format("+{0}%", (Enums.RACE_HPBONUS[5] * 100).ToString("N0"));
+                returnTxt = string.Format("+{0}%", (Enums.RACE_HPBONUS[5] * Enums.DisplayPercentageMultiplePow).ToString("N0"));
                 break;
         }
 

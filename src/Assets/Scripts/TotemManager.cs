@@ -94,9 +94,9 @@ public class TotemManager : MonoBehaviour
 
     void SetAllCosts()
     {
-        CurrentSupplyCost = 50 + 50 * DataManager.SupplyArtiLevel;
-        CurrentGoldCost = 50 + 50 * DataManager.GoldArtiLevel;
-        CurrentDiaCost = 50 + 50 * DataManager.DiaArtiLevel;
+        CurrentSupplyCost = 50 + Enums.Arti_SupplyCost_Pow * DataManager.SupplyArtiLevel;
+        CurrentGoldCost = 50 + Enums.Arti_GoldCost_Pow * DataManager.GoldArtiLevel;
+        CurrentDiaCost = 50 + Enums.Arti_DiaCost_Pow * DataManager.DiaArtiLevel;
 
 
         for (int i = 0; i < CurrentRaceArtiDamageCosts.Length; i++)
@@ -130,7 +130,7 @@ public class TotemManager : MonoBehaviour
     {
         SoundManager.Instacne.OnUpgradeSuccess();
 
-        CurrentSupplyCost = 50 + 50 * DataManager.SupplyArtiLevel;
+        CurrentSupplyCost = 50 + Enums.Arti_SupplyCost_Pow * DataManager.SupplyArtiLevel;
 
         SUPPLY_Column.Init(DataManager.SupplyArtiLevel, CurrentSupplyCost);
 
@@ -183,7 +183,7 @@ public class TotemManager : MonoBehaviour
 
         DataManager.AddSupplyTotemLevel();
 
-        CurrentSupplyCost = 50 + 50 * DataManager.SupplyArtiLevel;
+        CurrentSupplyCost = 50 + Enums.Arti_SupplyCost_Pow * DataManager.SupplyArtiLevel;
 
         SetSupplyTotemImage();
 
@@ -203,7 +203,7 @@ public class TotemManager : MonoBehaviour
 
         DataManager.AddGoldTotemLevel();
 
-        CurrentGoldCost = 50 + 50 * DataManager.GoldArtiLevel;
+        CurrentGoldCost = 50 + Enums.Arti_GoldCost_Pow * DataManager.GoldArtiLevel;
 
         SetGoldTotemImage();
 
@@ -223,7 +223,7 @@ public class TotemManager : MonoBehaviour
 
         DataManager.AddDiaTotemLevel();
 
-        CurrentDiaCost = 50 + 50 * DataManager.DiaArtiLevel;
+        CurrentDiaCost = 50 + Enums.Arti_DiaCost_Pow * DataManager.DiaArtiLevel;
 
         SetDiaTotemImage();
 
@@ -304,7 +304,7 @@ public class TotemManager : MonoBehaviour
 
         SupplyImage.SetNativeSize();
 
-        DataManager.MaxSupplyCount = 12 + level;
+        DataManager.MaxSupplyCount = Enums.DefaultSupplyCount + level;
 
         UIManager.Instance.SetSupplyText();
     }
@@ -411,18 +411,14 @@ public class TotemManager : MonoBehaviour
         if (lev.Equals(0))
             return;
 
-        float bonusPer =  0.2f * lev;
-
-        Enums.RACE_DAMAGEBONUS[index] = bonusPer;
+        Enums.RACE_DAMAGEBONUS[index] = Enums.Arti_Race_ATKPow * lev;
     }
     void SetRaceHp(int index, int lev)
     {
         if (lev.Equals(0))
             return;
 
-        float bonusPer = 0.2f * lev;
-
-        Enums.RACE_HPBONUS[index] = bonusPer;
+        Enums.RACE_HPBONUS[index] = Enums.Arti_Race_HPPow * lev;
     }
 
     

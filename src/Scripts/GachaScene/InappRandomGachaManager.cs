@@ -65,11 +65,11 @@ public class InappRandomGachaManager : MonoBehaviour
 
         RaceList[index][tempMobIndex].gameObject.SetActive(true);
 
-        int starIndex = mobIndex - 6;
+        int mobsArrayIndex = mobIndex - Enums.MinusLevel1MobsIndex;
 
         MixManager.Instance.SpawnByIndex(mobIndex);
 
-        Monster myMonster = MixManager.Instance.Mobs[starIndex].GetComponent<Monster>();
+        Monster myMonster = MixManager.Instance.Mobs[mobsArrayIndex].GetComponent<Monster>();
 
         myStarBox.SetStars(myMonster.myStarLevel);
         myNameText.text = myMonster.myName;

@@ -193,11 +193,9 @@ public class InappManager : MonoBehaviour, IStoreListener
 
     string FormatSeconds(float elapsed)
     {
-        float d = elapsed;
-        
-        int hour = (int)(d % 3600 / 60);
-        int minute = (int)(d % 3600 % 60);
-        return System.String.Format("{0:00} : {1:00}", hour, minute);
+        int minutes = (int)(elapsed % 3600 / 60);
+        int seconds = (int)(elapsed % 3600 % 60);
+        return System.String.Format("{0:00} : {1:00}", minutes, seconds);
     }
 
     public void PurchaseRandomGacha(int index)

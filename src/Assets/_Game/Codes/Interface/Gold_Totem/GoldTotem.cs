@@ -40,7 +40,7 @@ public class GoldTotem : MonoBehaviour
     {
         index = 0;
         int goldArti = DataManager.GoldArtiLevel;
-        isEnable = goldArti > 0 ? true : false;
+        isEnable = goldArti > 0;
 
         ProgressBar.enabled = isEnable;
         ProgressBarBG.enabled = isEnable;
@@ -71,7 +71,7 @@ public class GoldTotem : MonoBehaviour
         if (CurrentTime < MaxTime)
         {
             CurrentTime += Time.deltaTime * 1;
-            ProgressBar.fillAmount = (float)CurrentTime / MaxTime;
+            ProgressBar.fillAmount = CurrentTime / MaxTime;
         }
         else
         {
