@@ -127,7 +127,6 @@ public class SkillManager : MonoBehaviour
     #region N-BR-6
     public void DO_D(LivingEntity standardMob)
     {
-        Vector2 playerPosition = standardMob.myTransform.position;
         ParticleManager.Instance.Skill_BR_6(standardMob.HitStandard.position);
         ParticleManager.Instance.SpawnSkill_BROWN_10_Poof(standardMob.HitStandard.position);
         SoundManager.Instacne.DoSkillSound(11);
@@ -182,8 +181,7 @@ public class SkillManager : MonoBehaviour
     #region N-G-7
     public void DO_G(LivingEntity standardMob)
     {
-        Vector2 playerPosition = standardMob.myTransform.position;
-        ParticleManager.Instance.SpawnBuffAtkParticle(playerPosition);
+        ParticleManager.Instance.SpawnBuffAtkParticle(standardMob.myTransform.position);
 
         SoundManager.Instacne.DoSkillSound(7);
 
@@ -446,7 +444,7 @@ public class SkillManager : MonoBehaviour
     #region Boss Func
     public void AttackTarget(LivingEntity standardMob, LivingEntity targetMob)
     {
-        targetMob.TakeDamage(standardMob, standardMob.SkillDamage, 2);
+        targetMob.TakeDamage(standardMob, standardMob.SkillDamage, (int)DamageType.skill);
 
     }
 
@@ -461,8 +459,7 @@ public class SkillManager : MonoBehaviour
     public void BOSS_DO_HEAL(LivingEntity standardMob)
     {
         ParticleManager.Instance.Particle_BossOnHeal(standardMob.HitStandard.position);
-        Vector2 playerPosition = standardMob.myTransform.position;
-        ParticleManager.Instance.SpawnBossHealParticle(playerPosition);
+        ParticleManager.Instance.SpawnBossHealParticle(standardMob.myTransform.position);
 
         SoundManager.Instacne.DoSkillSound(11);
 

@@ -46,8 +46,7 @@ public class Skill_B_6 : MonoBehaviour {
 
             StartCoroutine("DelayDespawn");
             SoundManager.Instacne.DoSkillSound(4);
-            Vector2 part_1 = new Vector2(9f, 5f);
-            ParticleManager.Instance.SpawnSkillP_8_Poof(part_1);
+            ParticleManager.Instance.SpawnSkillP_8_Poof(new Vector2(9f, 5f));
 
         });
     }
@@ -66,7 +65,7 @@ public class Skill_B_6 : MonoBehaviour {
         float damage = GameManager.ReturnSkillDamage(standardMob.CurrentDamage, 1.2f);
 
         for (int i = FightManager.Instance.bossMobList.Count - 1; i >= 0; i--) {
-                FightManager.Instance.bossMobList[i].TakeDamage(standardMob, damage , 2);
+                FightManager.Instance.bossMobList[i].TakeDamage(standardMob, damage , (int)DamageType.skill);
         }
     }
 }

@@ -40,8 +40,7 @@ public class Skill_P_8 : MonoBehaviour {
     
     public void DoAnimation(LivingEntity standardMob) {
         Init();
-        Vector2 part_1 = new Vector2(9, 5.75f);
-        myTransform.position = part_1;
+        myTransform.position = new Vector2(9, 5.75f);
         StartCoroutine("DelayDoAni", standardMob);
     }
 
@@ -61,7 +60,7 @@ public class Skill_P_8 : MonoBehaviour {
             ArrowRenders[i].DOFade(1, 0.25f).SetDelay(startDelayTime).OnStart(() => { 
                 Arrows[k].DOLocalMoveY(localPositions[k].y , 0.5f).SetEase(Ease.OutBounce);
                 ParticleManager.Instance.SpawnSkillP_8_Poof(Arrows[k].position);
-                SoundManager.Instacne.DoSkillSound(2);
+                SoundManager.Instacne.DoSkillSound((int)SkillSound.ArrowHit);
             }).OnComplete(() => {
                 ArrowRenders[k].DOFade(0, 0.2f).OnComplete(() => {
                     Arrows[k].gameObject.SetActive(false);
@@ -90,7 +89,7 @@ public class Skill_P_8 : MonoBehaviour {
         float damage = GameManager.ReturnSkillDamage(standardMob.CurrentDamage, 1.5f);
 
         for (int i = FightManager.Instance.bossMobList.Count - 1; i >= 0; i--) {
-            FightManager.Instance.bossMobList[i].TakeDamage(standardMob, damage , 2);
+            FightManager.Instance.bossMobList[i].TakeDamage(standardMob, damage , (int)DamageType.skill);
         }
     }
 }

@@ -31,8 +31,7 @@ public class Skill_P_9 : MonoBehaviour
     }
     void DoAttack(LivingEntity standardMob)
     {
-        Vector2 pos = standardMob.HitStandard.position;
-        ParticleManager.Instance.Skill_P_9_Arrived(pos);
+        ParticleManager.Instance.Skill_P_9_Arrived(standardMob.HitStandard.position);
         float damage = GameManager.ReturnSkillDamage(standardMob.CurrentDamage, 2.3f);
         standardMob.targetMob = FightManager.Instance.GetRandomBoss();
         if (standardMob.targetMob == null) return;

@@ -95,7 +95,7 @@ public class Skill_Y_7 : MonoBehaviour {
         }
 
         for (int i = FightManager.Instance.bossMobList.Count - 1; i >= 0; i--) {
-            FightManager.Instance.bossMobList[i].TakeDamage(standardMob, damage , 2);
+            FightManager.Instance.bossMobList[i].TakeDamage(standardMob, damage , (int)DamageType.skill);
         }
     }
 

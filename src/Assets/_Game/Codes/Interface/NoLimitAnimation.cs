@@ -25,7 +25,7 @@ public class NoLimitAnimation : MonoBehaviour
         {
             for (int q = 0; q < Shileds.Length; q++)
             {
-                Shileds[q].gameObject.SetActive(q.Equals(index) ? true : false);
+                Shileds[q].gameObject.SetActive(q.Equals(index));
             }
             index++;
             if (index > Shileds.Length - 1)

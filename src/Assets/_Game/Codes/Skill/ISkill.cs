@@ -23,7 +23,7 @@ public class ISkill : MonoBehaviour
 
         for (int i = FightManager.Instance.bossMobList.Count - 1; i >= 0; i--)
         {
-            FightManager.Instance.bossMobList[i].TakeDamage(standardMob, dmg, 2);
+            FightManager.Instance.bossMobList[i].TakeDamage(standardMob, dmg, (int)DamageType.skill);
         }
     }
 
@@ -32,6 +32,6 @@ public class ISkill : MonoBehaviour
         if (standardMob.targetMob == null)
             return;
 
-        standardMob.targetMob.TakeDamage(standardMob, dmg, 2);
+        standardMob.targetMob.TakeDamage(standardMob, dmg, (int)DamageType.skill);
     }
 }

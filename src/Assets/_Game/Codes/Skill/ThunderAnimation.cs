@@ -38,7 +38,7 @@ public class ThunderAnimation : MonoBehaviour
         {
             for (int q = 0; q < ThunderObjects.Length; q++)
             {
-                ThunderObjects[q].gameObject.SetActive(q.Equals(index) ? true : false);
+                ThunderObjects[q].gameObject.SetActive(q.Equals(index));
             }
             index++;
             if (index > ThunderObjects.Length - 1)
