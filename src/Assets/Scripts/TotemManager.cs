@@ -94,9 +94,9 @@ public class TotemManager : MonoBehaviour
 
     void SetAllCosts()
     {
-        CurrentSupplyCost = 50 + Enums.Arti_SupplyCost_Pow * DataManager.SupplyArtiLevel;
-        CurrentGoldCost = 50 + Enums.Arti_GoldCost_Pow * DataManager.GoldArtiLevel;
-        CurrentDiaCost = 50 + Enums.Arti_DiaCost_Pow * DataManager.DiaArtiLevel;
+        CurrentSupplyCost = Enums.Arti_SupplyCost_Pow + Enums.Arti_SupplyCost_Pow * DataManager.SupplyArtiLevel;
+        CurrentGoldCost = Enums.Arti_GoldCost_Pow + Enums.Arti_GoldCost_Pow * DataManager.GoldArtiLevel;
+        CurrentDiaCost = Enums.Arti_DiaCost_Pow + Enums.Arti_DiaCost_Pow * DataManager.DiaArtiLevel;
 
 
         for (int i = 0; i < CurrentRaceArtiDamageCosts.Length; i++)
@@ -130,7 +130,7 @@ public class TotemManager : MonoBehaviour
     {
         SoundManager.Instacne.OnUpgradeSuccess();
 
-        CurrentSupplyCost = 50 + Enums.Arti_SupplyCost_Pow * DataManager.SupplyArtiLevel;
+        CurrentSupplyCost = Enums.Arti_SupplyCost_Pow + Enums.Arti_SupplyCost_Pow * DataManager.SupplyArtiLevel;
 
         SUPPLY_Column.Init(DataManager.SupplyArtiLevel, CurrentSupplyCost);
 
@@ -183,7 +183,7 @@ public class TotemManager : MonoBehaviour
 
         DataManager.AddSupplyTotemLevel();
 
-        CurrentSupplyCost = 50 + Enums.Arti_SupplyCost_Pow * DataManager.SupplyArtiLevel;
+        CurrentSupplyCost = Enums.Arti_SupplyCost_Pow + Enums.Arti_SupplyCost_Pow * DataManager.SupplyArtiLevel;
 
         SetSupplyTotemImage();
 
@@ -203,7 +203,7 @@ public class TotemManager : MonoBehaviour
 
         DataManager.AddGoldTotemLevel();
 
-        CurrentGoldCost = 50 + Enums.Arti_GoldCost_Pow * DataManager.GoldArtiLevel;
+        CurrentGoldCost = Enums.Arti_GoldCost_Pow + Enums.Arti_GoldCost_Pow * DataManager.GoldArtiLevel;
 
         SetGoldTotemImage();
 
@@ -223,7 +223,7 @@ public class TotemManager : MonoBehaviour
 
         DataManager.AddDiaTotemLevel();
 
-        CurrentDiaCost = 50 + Enums.Arti_DiaCost_Pow * DataManager.DiaArtiLevel;
+        CurrentDiaCost = Enums.Arti_DiaCost_Pow + Enums.Arti_DiaCost_Pow * DataManager.DiaArtiLevel;
 
         SetDiaTotemImage();
 
